@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Start is empty, so this component adds no behaviour.
+/// </summary>
+public class Version : MonoBehaviour {
+
+	void Start () {
+		
+	}
+}

@@ -1,0 +1,11 @@
+using Gears;
+using UnityEngine;
+
+public class WeaponsPanelRoot : MarketScreenPanelRoot {
+
+    public override void Show()
+    {
+        MainMenuView.instance.marketView.showWeapons();
+        base.Show();
+    }
+}
