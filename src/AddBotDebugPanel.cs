@@ -53,7 +53,7 @@ using UnityEngine.UI;
 			{
 				return;
 			}
-			if (myChar.myType == EntityType.hero)
+			if (myChar.myType == CharacterType.PlayerCharacter)
 			{
 				return;
 			}
@@ -61,7 +61,7 @@ using UnityEngine.UI;
 			{
 				instance.enemycount++;
 			}
-			if (myChar.GetMyFraction () == Fraction.Friend)
+			if (myChar.GetMyFraction () == Fraction.Friendly)
 			{
 				instance.friendlyCount++;
 			}
@@ -74,7 +74,7 @@ using UnityEngine.UI;
 			{
 				return;
 			}
-			if (myChar.myType == EntityType.hero)
+			if (myChar.myType == CharacterType.PlayerCharacter)
 			{
 				return;
 			}
@@ -82,7 +82,7 @@ using UnityEngine.UI;
 			{
 				instance.enemycount--;
 			}
-			if (myChar.GetMyFraction () == Fraction.Friend)
+			if (myChar.GetMyFraction () == Fraction.Friendly)
 			{
 				instance.friendlyCount--;
 			}

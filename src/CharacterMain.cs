@@ -1,9 +1,7 @@
 using System;
-using Enums;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using GameData;
 using Service;
 using ThirdPersonCover;
 using UnityEngine;
@@ -478,7 +476,7 @@ public Weapon.allowedStartWeaponNames startWeapon;
     /// <param name="damage"> само сила выстрела</param>
     /// <param name="_Sender">отправитель пули - кто выстрелил</param>
     public void GetDamage(float damage, GameObject Sender, bool IsHeadshot = false, bool _isCrit = false) {
-        if (this.cachedCharacterController.characterState !=CharacterStates.idle)
+        if (this.cachedCharacterController.characterState !=CharacterStates.Active)
         {
 
             return;
@@ -488,7 +486,7 @@ public Weapon.allowedStartWeaponNames startWeapon;
         }
 
         var gm = MainProcessLogic.instance.mainIngameLogicInstance.gameState;
-        if (gm != GameState.Start) {
+        if (gm != MainInGameLogic.GameState.running) {
             return;
         }
         float calcDamage = CalculateDamage(damage);
@@ -620,7 +618,7 @@ public Weapon.allowedStartWeaponNames startWeapon;
 
     }
     private HealthChange GetHealthChanger() {
-        Transform healtBarTransf = Service.Extensions.SearchHierarchyForChild(GameObject.Find ("Main").transform, "HealthBar");
+        Transform healtBarTransf = Extensions.SearchHierarchyForChild(GameObject.Find ("Main").transform, "HealthBar");
         if (healtBarTransf == null) {
             Debug.LogError ("No object HealthBar in hierarchy Main");
             return null;
@@ -684,7 +682,7 @@ public Weapon.allowedStartWeaponNames startWeapon;
     // не тормозит => не перегружать
     public void RefreshAllWeaponCountDisplay() {
         
-        if (myType != CharacterType.PlayerCharacter || cachedCharacterController.GetCurrentCharacterState() != CharacterStates.idle)
+        if (myType != CharacterType.PlayerCharacter || cachedCharacterController.GetCurrentCharacterState() != CharacterStates.Active)
             return;
         if (currentWeapon != null) {
             currentWeapon.AmmoShowCountRefresh();

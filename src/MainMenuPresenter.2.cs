@@ -1,4 +1,3 @@
-using Gears;
 using MainMenu;
 using System;
 using System.Collections.Generic;

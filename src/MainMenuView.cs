@@ -1,4 +1,3 @@
-using UnityEngine.Purchasing;
 using MainMenu;
 using MaterialUI;
 using System;
@@ -7,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
-using UnityStandardAssets.Effects;
 
 public partial class MainMenuView : MonoBehaviour, IMainMenuView
 {

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using AppodealAds.Unity.Api;
 using AppodealAds.Unity.Common;
-using Stores;
 
 public class MarketView : MonoBehaviour, IRewardedVideoAdListener
 {

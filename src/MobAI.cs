@@ -237,7 +237,7 @@ public class MobAI : MonoBehaviour
 
 		aiMissionManager.OneFrameOperation();
 		
-		if (controller.GetCurrentCharacterState() != CharacterStates.Alive)
+		if (controller.GetCurrentCharacterState() != CharacterStates.Active)
         {
             return;
         }

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
-using I2.Loc;
 using ThirdPersonCover;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -455,7 +455,7 @@ public class RootCharacterController : MonoBehaviour
 
 	public string GetAvailableWeapon(string _weaponName)
 	{
-		if (cachedMyType != CharacterType.Player)
+		if (cachedMyType != CharacterType.PlayerCharacter)
 		{
 			Debug.LogError("Weapon availability is not allowed for NPC", true);
 		}
@@ -485,7 +485,7 @@ public class RootCharacterController : MonoBehaviour
 
 	public virtual void CycleChangeWeapon(Action<int, int> _method = null)
 	{
-		if (cachedMyType != CharacterType.Player)
+		if (cachedMyType != CharacterType.PlayerCharacter)
 		{
 			Debug.LogError("Weapon availability is not allowed for NPC", true);
 		}
@@ -678,7 +678,7 @@ public class RootCharacterController : MonoBehaviour
 	public void Aim()
 	{
         characterMotor.InputZoom();
-        if (cachedMyType == CharacterType.Player)
+        if (cachedMyType == CharacterType.PlayerCharacter)
         {
             MainController.instance.GetControllerByType(MainController.ControllerType.Aim).SetHighLighted(characterMotor._wantsToZoom);
             MainController.instance.GetControllerByType(MainController.ControllerType.JoysticPosition).SetActive(!characterMotor._wantsToZoom);
@@ -688,7 +688,7 @@ public class RootCharacterController : MonoBehaviour
 	public void Aim(bool _state)
 	{
 		characterMotor.InputZoom(_state);
-        if (cachedMyType == CharacterType.Player)
+        if (cachedMyType == CharacterType.PlayerCharacter)
         {
             MainController.instance.GetControllerByType(MainController.ControllerType.Aim).SetHighLighted(_state);
             MainController.instance.GetControllerByType(MainController.ControllerType.JoysticPosition).SetActive(!characterMotor._wantsToZoom);

@@ -52,7 +52,7 @@ public class WeaponBase : MonoBehaviour
 		{
 			Destroy(lerpedFirePoint, 0.5f);
 		}
-		if (MainController.instance != null && ownerMain.myType == CharacterType.player)
+		if (MainController.instance != null && ownerMain.myType == CharacterType.PlayerCharacter)
 		{
 			MainController.instance.GetControllerByName("Reload").transform.SearchHierarchyForChild("WeaponIcon").GetComponent<Image>().enabled = false;
 		}
@@ -273,7 +273,7 @@ public class WeaponBase : MonoBehaviour
 				float critMod = isCrit ? 2f : 1f;
 				float playerModifyer = Shooter.characterMain.damageModifier;
 				co.GetDamage(weaponAbilities.damage * headShotModifyer * critMod * playerModifyer, gameObject, checkHeadShot, isCrit);
-				if (ownerMain.GetMyType() == CharacterType.player) {
+				if (ownerMain.GetMyType() == CharacterType.PlayerCharacter) {
 					AimMarker.ZoomMarker();
 				}
 			}
@@ -321,7 +321,7 @@ public class WeaponBase : MonoBehaviour
 
 	public virtual void AmmoShowCountRefresh()
 	{
-		if (ownerMain.GetMyType() != CharacterType.player)
+		if (ownerMain.GetMyType() != CharacterType.PlayerCharacter)
 			return;
 		Weapon.WeaponResource _res = ownerMain.characterWeaponsSet.GetWeaponResource(weaponName);
 		if (null != onRoundsChange){
@@ -418,7 +418,7 @@ public class WeaponBase : MonoBehaviour
 	protected void Start()
 	{
 		MainController.instance.GetControllerByName("Reload").transform.SearchHierarchyForChild("WeaponIcon").GetComponent<Image>().enabled = true;
-		if (ownerMain.myType == CharacterType.player)
+		if (ownerMain.myType == CharacterType.PlayerCharacter)
 		{
 			MainController.instance.GetControllerByName("Reload").ChangeIconStyle(weaponName);
 		}

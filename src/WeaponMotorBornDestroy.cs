@@ -28,7 +28,7 @@ public class WeaponMotorBornDestroy
 			{
 				UnityEngine.Object.Destroy(this.currentObject);
 			}
-			if (characterMain.myType == CharacterMain.Type.Player)
+			if (characterMain.myType == CharacterType.PlayerCharacter)
 			{
 				MainController.instance.SetAmmoVisible(false);
 			}
@@ -45,7 +45,7 @@ public class WeaponMotorBornDestroy
 		}
 		weaponSet[weaponIndex].Item = this.BornNewWeapon(weaponSet[weaponIndex].inGameWeaponName.ToLower(), characterMain);
 		this.currentWeaponName = weaponSet[weaponIndex].inGameWeaponName;
-		if (characterMain.myType == CharacterMain.Type.Player)
+		if (characterMain.myType == CharacterType.PlayerCharacter)
 		{
 			MainController.instance.SetAmmoVisible(true);
 		}
@@ -55,7 +55,7 @@ public class WeaponMotorBornDestroy
 	private GameObject BornNewWeapon(string _weaponName, CharacterMain _characterMain)
 	{
 		string text = string.Empty;
-		if (_characterMain.myType == CharacterMain.Type.Player)
+		if (_characterMain.myType == CharacterType.PlayerCharacter)
 		{
 			int customization = MainProcessLogic.instance.postBox.gameData.weapons[_weaponName].customization;
 			if (customization > 0)
@@ -80,7 +80,7 @@ public class WeaponMotorBornDestroy
 		ReloadController reloadController = MainController.instance.GetController("Reload").GetComponent<ReloadController>();
 		Weapon.Abilities abilitiesByInGameName = MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilitiesByInGameName(component.weaponName, null);
 		Action<int, int> action = null;
-		if (character.myType == CharacterMain.Type.Player)
+		if (character.myType == CharacterType.PlayerCharacter)
 		{
 			action = new Action<int, int>(reloadController.DisplayRounds);
 			AutoFire autoFire = character.GetComponent<AutoFire>();

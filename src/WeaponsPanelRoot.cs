@@ -1,4 +1,3 @@
-using Gears;
 using UnityEngine;
 
 public class WeaponsPanelRoot : MarketScreenPanelRoot {

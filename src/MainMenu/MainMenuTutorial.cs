@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-using GameData = MainMenu.MainMenuPresenter.GameData;
-using SingleWeapon = MainMenu.MainMenuPresenter.GameData.Weapon;
 
 namespace MainMenu
 {

@@ -18,7 +18,7 @@ namespace obsolete {
             set {
                 _possibleHiding = value;
                 // The hide control is shown only while a hiding place is available.
-                bool state = value == HidingPlaceType.none ? false : true;
+                bool state = value == HidingPlaceType.None ? false : true;
                 MainController.instance.SetControlActive("hide", state);
             }
         }
@@ -75,7 +75,7 @@ namespace obsolete {
         }
         // Use this for initialization
         void Start() {
-            possibleHiding = HidingPlaceType.none;
+            possibleHiding = HidingPlaceType.None;
             // Must run before the offset below, because it finds directionAnchor when it is not
             // yet set.
             SetupAnchors(amIaiming);
@@ -275,7 +275,7 @@ namespace obsolete {
         }
         public override void Die() {
             // Only a living character can die. Repeated calls do nothing.
-            if (characterState != CharacterStates.Live) {
+            if (characterState != CharacterStates.Active) {
                 return;
             }
             // The state changes before the ragdoll and OnDie, so a call made during them returns

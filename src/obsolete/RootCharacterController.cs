@@ -115,7 +115,7 @@ namespace obsolete
 
         protected virtual void Start()
         {
-            possibleHiding = global::HidingPlaceType.none;
+            possibleHiding = global::HidingPlaceType.None;
             SetupAnchors(amIaiming);
             GetCachedComponents();
             animationController = GetComponent<AnimationController>();
@@ -439,7 +439,7 @@ namespace obsolete
             OnDie();
 
             // Loot is skipped for friends here. PlaceLoot also requires Foe.
-            if (gameObject.GetComponent<CharacterMain>().myFraction != Fraction.Friend)
+            if (gameObject.GetComponent<CharacterMain>().myFraction != Fraction.Friendly)
             {
                 PlaceLoot();
             }
@@ -545,7 +545,7 @@ namespace obsolete
                 }
             }
 
-            if (myType == CharacterType.Main)
+            if (myType == CharacterType.PlayerCharacter)
             {
                 MainController.instance.SetControlActive("Hide", false);
                 MainController.instance.SetControlActive("Aim", false);
@@ -570,7 +570,7 @@ namespace obsolete
             var weapon = Instantiate(_weaponPrefab, weaponAnchor.transform, false);
 
             GetComponent<CharacterMain>().currentWeapon = weapon.GetComponent<WeaponBase>();
-            if (myType == CharacterType.Main)
+            if (myType == CharacterType.PlayerCharacter)
             {
                 string weaponName = GetComponent<CharacterMain>().currentWeapon.weaponName;
                 MainController.instance.GetControllerByName("Reload").ChangeIconStyle(weaponName);
@@ -587,7 +587,7 @@ namespace obsolete
 
 
 
-            if (myType == CharacterType.Main)
+            if (myType == CharacterType.PlayerCharacter)
             {
                 MainController.instance.SetControlActive("Hide", true);
                 MainController.instance.SetControlActive("Aim", true);
@@ -618,7 +618,7 @@ namespace obsolete
 
         public string GetAvailableWeapon(string _weaponName)
         {
-            if (myType != CharacterType.Main) { Debug.LogError("Weapon availability is not allowed for NPC"); }
+            if (myType != CharacterType.PlayerCharacter) { Debug.LogError("Weapon availability is not allowed for NPC"); }
 
             List<Weapon.WeaponResource> weapons = MainController.instance.GetPlayer().GetComponent<CharacterMain>().characterWeaponsSet.weaponResources;
             string[] wps = weapons.Where(wp => wp.IsWeaponCanBeUsed()).Select(wp => wp.inGameWeaponName).ToArray();
@@ -637,7 +637,7 @@ namespace obsolete
 
         public virtual void CycleChangeWeapon(Action<int, int> _method = null)
         {
-            if (myType != CharacterType.Main) { Debug.LogError("Weapon availability is not allowed for NPC"); }
+            if (myType != CharacterType.PlayerCharacter) { Debug.LogError("Weapon availability is not allowed for NPC"); }
 
             CharacterMain characterMain = gameObject.GetComponent<CharacterMain>();
             string currentWeaponName = characterMain.currentWeapon.weaponName.ToLower();
@@ -716,7 +716,7 @@ namespace obsolete
             if (_hideZone != null)
             {
                 hidingPlace = null;
-                possibleHiding = HidingPlaceType.none;
+                possibleHiding = HidingPlaceType.None;
             }
         }
 
@@ -733,8 +733,8 @@ namespace obsolete
                 // OnHideZoneExit may already have reset possibleHiding, and HideProcess exits at
                 // once on none, so the value cached on entering cover is restored to let the
                 // toggle run.
-                if (possibleHiding == HidingPlaceType.none) { possibleHiding = cachedPossibleHiding; }
-                if (myType == CharacterType.Main) { MainController.instance.GetControllerByName("hide").SetHighLighted(false); }
+                if (possibleHiding == HidingPlaceType.None) { possibleHiding = cachedPossibleHiding; }
+                if (myType == CharacterType.PlayerCharacter) { MainController.instance.GetControllerByName("hide").SetHighLighted(false); }
                 Hide();
             }
         }
@@ -746,13 +746,13 @@ namespace obsolete
         /// </summary>
         protected IEnumerator HideProcess()
         {
-            if (possibleHiding == HidingPlaceType.none)
+            if (possibleHiding == HidingPlaceType.None)
             {
                 yield break;
             }
 
             bool controllerTurnOn = false;
-            if (myType == CharacterType.Main)
+            if (myType == CharacterType.PlayerCharacter)
             {
                 MainController.instance.SetControlActive("FireControl", controllerTurnOn);
                 MainController.instance.SetControlActive("Reload", controllerTurnOn);
@@ -770,7 +770,7 @@ namespace obsolete
             }
             else
             {
-                cachedPossibleHiding = HidingPlaceType.none;
+                cachedPossibleHiding = HidingPlaceType.None;
             }
 
             if (amIHiding)
@@ -780,7 +780,7 @@ namespace obsolete
                 ChangeCollider(amIHiding, possibleHiding);
             }
 
-            if (myType == CharacterType.Main)
+            if (myType == CharacterType.PlayerCharacter)
             {
                 SetupAnchors(false);
                 MainController.instance.GetPlayerCameraObject().GetComponent<MainCameraLogic>().SetFovAngle(false);
@@ -795,7 +795,7 @@ namespace obsolete
             }
 
             amIaiming = false;
-            if (myType == CharacterType.Main) { MainController.instance.GetControllerByName("aim").SetHighLighted(false); }
+            if (myType == CharacterType.PlayerCharacter) { MainController.instance.GetControllerByName("aim").SetHighLighted(false); }
 
             if (amIHiding)
             {
@@ -857,7 +857,7 @@ namespace obsolete
             if (!amIHiding) { ChangeCollider(amIHiding, possibleHiding); }
 
             controllerTurnOn = true;
-            if (myType == CharacterType.Main)
+            if (myType == CharacterType.PlayerCharacter)
             {
                 // While still hiding, FireControl, the joystick and Throw stay off. FireControl
                 // comes back only through aiming.
@@ -905,13 +905,13 @@ namespace obsolete
         public virtual void ChangePlayerAimingState(bool _state)
         {
             amIaiming = _state;
-            if (myType == CharacterType.Main) { MainController.instance.GetControllerByName("aim").SetHighLighted(_state); }
+            if (myType == CharacterType.PlayerCharacter) { MainController.instance.GetControllerByName("aim").SetHighLighted(_state); }
 
             // Outside cover, this only sets the flag and the highlight. In cover, it moves between
             // the fire and hide anchors, and Aim stays off for the 0.5 s move.
             if (amIHiding)
             {
-                if (myType == CharacterType.Main) { MainController.instance.SetControlActive("Aim", false); }
+                if (myType == CharacterType.PlayerCharacter) { MainController.instance.SetControlActive("Aim", false); }
                 if (_state)
                 {
                     if (fireDestinationAnchor != null)
@@ -922,7 +922,7 @@ namespace obsolete
                         destinationAnchor.StartMoving(0);
                     }
 
-                    if (myType == CharacterType.Main)
+                    if (myType == CharacterType.PlayerCharacter)
                     {
                         StartCoroutine(this.WaitTime(0.5f, () =>
                         {
@@ -943,7 +943,7 @@ namespace obsolete
                         destinationAnchor.StartMoving(0);
                     }
 
-                    if (myType == CharacterType.Main)
+                    if (myType == CharacterType.PlayerCharacter)
                     {
                         StartCoroutine(this.WaitTime(0.5f, () => {
                             MainController.instance.SetControlActive("FireControl", false);

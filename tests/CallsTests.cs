@@ -1,0 +1,104 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// C1: the calls that the scripts offer to other code.
+/// </summary>
+public class CallsTests
+{
+    class Inner : AbstractComponentContainer
+    {
+        public GameObject target;
+    }
+
+    class Outer : AbstractComponentContainer
+    {
+        public GameObject[] list;
+        public Inner inner;
+    }
+
+    [Fact]
+    public void WeaponNamesConvertBothWays()
+    {
+        Assert.Equal("grenade", DataTransferGateway.WeaponNameTransfer("ThrowWeapon", DataTransferGateway.TransferDirection.GameToMenu));
+        Assert.Equal("throwweapon", DataTransferGateway.WeaponNameTransfer("grenade", DataTransferGateway.TransferDirection.MenuToGame));
+        Assert.Equal("uzi", DataTransferGateway.WeaponNameTransfer("UZI", DataTransferGateway.TransferDirection.MenuToGame));
+        Assert.Null(DataTransferGateway.WeaponNameTransfer("throwweapon", DataTransferGateway.TransferDirection.MenuToGame));
+        Assert.Null(DataTransferGateway.WeaponNameTransfer("bazooka", DataTransferGateway.TransferDirection.GameToMenu));
+    }
+
+    [Fact]
+    public void LevelNameComesFromTheSceneIndex()
+    {
+        Assert.Equal("level1", DataTransferGateway.GetGameDataLevelNameByLoadedSceneName("level_1002"));
+        Assert.Equal(string.Empty, DataTransferGateway.GetGameDataLevelNameByLoadedSceneName("nowhere"));
+    }
+
+    [Fact]
+    public void ContainerChecksEveryFieldAndNestedContainers()
+    {
+        World.Fresh();
+        var outer = new Outer { list = new GameObject[0], inner = new Inner() };
+        Assert.False(outer.CheckMembers());
+        outer.inner.target = new GameObject("target");
+        Assert.True(outer.CheckMembers());
+        outer.list = null;
+        Assert.False(outer.CheckMembers());
+    }
+
+    [Fact]
+    public void LeftHideZoneIsBlockedForFiveSeconds()
+    {
+        World.Fresh();
+        var zoneA = new GameObject("A");
+        var zoneB = new GameObject("B");
+        var verifier = new HideZoneLastTimeVerifier();
+
+        verifier.Update(zoneA);
+        Assert.False(verifier.CanToUseThisZone(zoneA));
+        verifier.Update(zoneB);
+        Assert.False(verifier.CanToUseThisZone(zoneA));
+        Assert.False(verifier.CanToUseThisZone(zoneB));
+        PlayerLoop.Run(5.5f);
+        Assert.True(verifier.CanToUseThisZone(zoneA));
+    }
+
+    [Fact]
+    public void OverrideWrapsTheBaseController()
+    {
+        World.Fresh();
+        var go = new GameObject("character");
+        Animator animator = go.AddComponent<Animator>();
+        var baseController = new RuntimeAnimatorController();
+        animator.runtimeAnimatorController = baseController;
+        var clip = new AnimationClip { name = "shoot" };
+        var setup = new SetupAnimatorOverrideController();
+
+        setup.OverrideAnimationClip("Fire", go, clip);
+        setup.OverrideAnimationClip("Reload", go, clip);
+
+        var overrider = animator.runtimeAnimatorController as AnimatorOverrideController;
+        Assert.Same(baseController, overrider.runtimeAnimatorController);
+        Assert.Same(clip, overrider["Reload"]);
+        Assert.Null(overrider["Fire"]);
+        Assert.Same(baseController, setup.GetEffectiveController(animator));
+    }
+
+    [Fact]
+    public void ScreenAnimationsActivateAndPlay()
+    {
+        World.Fresh();
+        var screen = new GameObject("screen");
+        Animator animator = screen.AddComponent<Animator>();
+        screen.SetActive(false);
+
+        UIAnimations.loadScreen(screen);
+        Assert.True(screen.activeSelf);
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("MainMenu_slide_in"));
+
+        UIAnimations.topBarSlideIn(screen);
+        UIAnimations.unloadScreen(screen);
+        Assert.True(animator.GetBool("Show"));
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("MainMenu_slide_out"));
+    }
+}
