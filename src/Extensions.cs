@@ -10,6 +10,14 @@ public static class Extensions {
 		return SceneManager.GetActiveScene().name;
 	}
 
+	/// <summary>
+	/// The object's component of type T, added first when it has none.
+	/// </summary>
+	public static T GetAddComponent< T >( this GameObject _go ) where T : Component {
+		T component = _go.GetComponent< T >();
+		return component != null ? component : _go.AddComponent< T >();
+	}
+
 	public static float Distance( this GameObject _me, GameObject _go ) {
 
 		// A null target gives infinity, so nearest-object comparisons pass over it.

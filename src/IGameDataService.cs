@@ -1,0 +1,8 @@
+namespace Service
+{
+    public interface IGameDataService
+    {
+        GameData LoadGameData();
+        void SaveGameData(GameData _data);
+    }
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MainMenu
+{
+    /// <summary>
+    /// The missions of a campaign: a card a mission, open once the mission before it is complete.
+    /// A card leads to the mission's briefing.
+    /// </summary>
+    public class LevelSelectionPanelRoot : MarketScreenPanelRoot
+    {
+        public Button[] cards;
+        public GameObject secondCardHighlight;
+        int campaignIndex = 1;
+
+        void Awake()
+        {
+            for (int i = 0; i < cards.Length; i++)
+            {
+                int mission = i + 1;
+                cards[i].onClick.AddListener(() => MainMenuView.instance.GetComponent<MainMenuPresenter>().LevelSelected(campaignIndex, mission));
+            }
+        }
+
+        public void SetCampaignIndex(int _campaignIndex)
+        {
+            campaignIndex = _campaignIndex;
+            GameData gameData = MainMenuView.instance.presenter.getGameData();
+            for (int i = 0; i < cards.Length; i++)
+            {
+                string previous = Service.SceneLoader.GenerateLevelName(campaignIndex, i);
+                cards[i].interactable = i == 0 || (gameData.levels.ContainsKey(previous) && gameData.levels[previous].completed);
+            }
+        }
+
+        public void AllCardsSetIncactive()
+        {
+            foreach (Button card in cards)
+                card.interactable = false;
+        }
+
+        public void HighLightSndCardTutorial(bool _state)
+        {
+            cards[1].interactable = _state;
+            secondCardHighlight.SetActive(_state);
+        }
+    }
+}
