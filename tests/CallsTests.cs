@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -100,5 +101,77 @@ public class CallsTests
         UIAnimations.unloadScreen(screen);
         Assert.True(animator.GetBool("Show"));
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("MainMenu_slide_out"));
+    }
+
+    class Runner : MonoBehaviour
+    {
+    }
+
+    [Fact]
+    public void WaitTimeRealTimeRunsWhilePausedGameTimeWaits()
+    {
+        World.Fresh();
+        var mono = new GameObject("host").AddComponent<Runner>();
+        bool real = false, game = false;
+        Time.timeScale = 0f;
+        mono.WaitTimeSimple(1f, () => real = true, TimeType.RealTime);
+        mono.WaitTimeSimple(1f, () => game = true);
+        PlayerLoop.Run(1.5f);
+        Assert.True(real);
+        Assert.False(game);
+        Time.timeScale = 1f;
+        PlayerLoop.Run(1.1f);
+        Assert.True(game);
+    }
+
+    [Fact]
+    public void ExtensionsFindChildrenAndTurnVectors()
+    {
+        World.Fresh();
+        var root = new GameObject("Root");
+        var arm = new GameObject("Arm");
+        var hand = new GameObject("mixamorig:RightHand");
+        arm.transform.SetParent(root.transform);
+        hand.transform.SetParent(arm.transform);
+        Assert.Same(hand.transform, root.transform.SearchHierarchyForChild("mixamorig:RightHand"));
+        Assert.Null(root.transform.SearchHierarchyForChild("MIXAMORIG:RIGHTHAND"));
+        Assert.Same(hand.transform, root.transform.SearchHierarchyForChild("MIXAMORIG:RIGHTHAND", false));
+
+        Vector2 turned = new Vector2(1, 0).RotateByAngles(90);
+        Assert.True(turned == new Vector2(0, -1));
+        Assert.True(new Vector2(270, 180).AbsVectorToNegative() == new Vector2(-90, 180));
+        Assert.Equal(float.PositiveInfinity, root.Distance(null));
+    }
+
+    [Fact]
+    public void PlaySoundFollowsTheSoundSetting()
+    {
+        World.Fresh();
+        new GameObject("MainProcessLogic").AddComponent<MainProcessLogic>();
+        AudioSource source = new GameObject("speaker").AddComponent<AudioSource>();
+        AudioClip clip = AudioClip.Create("shot");
+
+        MainProcessLogic.instance.postBox.gameData.setSoundState(false);
+        source.PlaySound(clip);
+        Assert.Null(source.clip);
+        MainProcessLogic.instance.postBox.gameData.setSoundState(true);
+        source.PlaySound(clip);
+        Assert.Same(clip, source.clip);
+        Assert.True(source.isPlaying);
+    }
+
+    [Fact]
+    public void DebugLogToScreenShowsTheStaticMessage()
+    {
+        World.Fresh();
+        OnScreenMessager messager = new GameObject("Canvas").AddComponent<OnScreenMessager>();
+        messager.staticText = new GameObject("StaticMessage").AddComponent<Text>();
+        messager.staticText.gameObject.SetActive(false);
+
+        Debug.Log("only in the log");
+        Assert.False(messager.staticText.gameObject.activeSelf);
+        Debug.Log("on the screen too", true);
+        Assert.True(messager.staticText.gameObject.activeSelf);
+        Assert.Equal("on the screen too", messager.staticText.text);
     }
 }
