@@ -61,4 +61,48 @@ public static class SceneKit
             slider.onValueChanged.AddPersistentListener(_onChange);
         return slider;
     }
+
+    public static Toggle Tgl(string _name, Transform _parent, UnityAction<bool> _onChange = null, bool _isOn = false)
+    {
+        Toggle toggle = UI(_name, _parent).AddComponent<Toggle>();
+        toggle.isOn = _isOn;
+        if (_onChange != null)
+            toggle.onValueChanged.AddPersistentListener(_onChange);
+        return toggle;
+    }
+
+    /// <summary>
+    /// A UI object with an Animator, for the screens that UIAnimations plays.
+    /// </summary>
+    public static GameObject Animated(string _name, Transform _parent, bool _active = true)
+    {
+        GameObject go = UI(_name, _parent, _active);
+        go.AddComponent<Animator>();
+        return go;
+    }
+
+    public static LocLabel Loc(Text _text, string _key)
+    {
+        LocLabel label = _text.gameObject.AddComponent<LocLabel>();
+        label.key = _key;
+        return label;
+    }
+
+    /// <summary>
+    /// A three-button dialog of AbstractModalWindowOld: the window object PrefixWindow holds the
+    /// hidden PrefixBackground and PrefixPanel with PrefixQuestion, PrefixImage and PrefixButton1..3.
+    /// </summary>
+    public static T Modal<T>(string _prefix, Transform _parent, string _question = "") where T : AbstractModalWindowOld
+    {
+        T window = UI(_prefix + "Window", _parent).AddComponent<T>();
+        window.modalPanelBackground = UI(_prefix + "Background", window.transform, false);
+        window.modalPanelObject = UI(_prefix + "Panel", window.transform, false);
+        Transform panel = window.modalPanelObject.transform;
+        window.question = Label(_prefix + "Question", panel, _question);
+        window.questionImage = UI(_prefix + "Image", panel).AddComponent<Image>();
+        window.button1 = Btn(_prefix + "Button1", panel);
+        window.button2 = Btn(_prefix + "Button2", panel);
+        window.button3 = Btn(_prefix + "Button3", panel);
+        return window;
+    }
 }

@@ -1,3 +1,4 @@
+using AppodealAds.Unity.Api;
 using MainMenu;
 using System;
 using System.Collections.Generic;
@@ -247,7 +248,7 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
 
     void setupAppodeal()
     {
-        
+        Appodeal.setRewardedVideoCallbacks(marketView);
     }
 
     
