@@ -47,6 +47,7 @@ public class RealtimeTimer : MonoBehaviour
     }
 
     public void startWeaponDemo() {
+        StartCoroutine("doWeaponDemoTimer");
     }
 
     /// <summary>

@@ -54,4 +54,25 @@ public class MenuTests
         Host.Start(dir);
         Assert.Equal("1000", Text("SoftMoneyLabel"));
     }
+
+    [Fact]
+    public void M4_TrialStartsFromRewardedVideoAndDemoTimerEndsIt()
+    {
+        World.StartMenu();
+        Run("wait 1.5", "click MarketButton", "click SecondaryCategory", "click Card_tes9", "click TryButton");
+        Assert.True(Active("TrialPanel"));
+        Assert.True(Active("TrialTimer"));
+        WeaponObject tes9 = Find<WeaponObject>("Card_tes9");
+        Assert.True(tes9.isTrial);
+        Assert.Equal(120, tes9.ammo);
+
+        // The demo timer counts real seconds: let six pass between two of its ticks.
+        Run("wait 0.6");
+        Thread.Sleep(6500);
+        Run("wait 1");
+
+        Assert.False(tes9.isTrial);
+        Assert.Equal("400", Text("BuySoftCost"));
+        Assert.True(Saved().weapons["tes9"].wasTested);
+    }
 }
