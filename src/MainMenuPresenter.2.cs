@@ -323,7 +323,7 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
     void checkMusicAndSoundStates()
     {
         bool sound = gameData.getSoundState();
-        bool music = gameData.getSoundState();
+        bool music = gameData.getMusicState();
         if (sound)
         {
             soundState = 1;

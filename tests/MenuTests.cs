@@ -75,4 +75,31 @@ public class MenuTests
         Assert.Equal("400", Text("BuySoftCost"));
         Assert.True(Saved().weapons["tes9"].wasTested);
     }
+
+    [Fact]
+    public void M5_SettingsAreSavedAndLanguageChangesTexts()
+    {
+        string dir = World.StartMenu();
+        Run("wait 1", "click SettingsButton", "set MusicToggle 0", "set VolumeSlider 0.4", "set DifficultySlider 2",
+            "set SensitivitySlider 0.8", "set QualitySlider 0", "click AutoAimToggle", "click LanguageEN");
+        Assert.Equal("Settings", Text("SettingsTitle"));
+        Run("click BackButton");
+        Assert.Equal("PLAY", Text("PlayButton"));
+
+        Host.Start(dir);
+        Assert.Equal(0, Find<UnityEngine.UI.Slider>("MusicToggle").value);
+        Assert.Equal(1, Find<UnityEngine.UI.Slider>("SoundToggle").value);
+        Assert.Equal(0.4f, Find<UnityEngine.UI.Slider>("VolumeSlider").value);
+        Assert.Equal("Сложная", Text("DifficultyLabel"));
+        Assert.Equal(0.8f, Find<UnityEngine.UI.Slider>("SensitivitySlider").value);
+        Assert.Equal(0, QualitySettings.GetQualityLevel());
+        Assert.False(Find<UnityEngine.UI.Toggle>("AutoAimToggle").isOn);
+        Assert.Equal("PLAY", Text("PlayButton"));
+
+        Run("wait 1", "click SettingsButton", "click RestoreDefaultsButton", "click LanguageRU");
+        Assert.Equal(1, Find<UnityEngine.UI.Slider>("MusicToggle").value);
+        Assert.Equal("Средняя", Text("DifficultyLabel"));
+        Assert.Equal("Настройки", Text("SettingsTitle"));
+        Assert.True(Saved().getMusicState());
+    }
 }
