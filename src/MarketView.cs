@@ -635,7 +635,7 @@ public class MarketView : MonoBehaviour, IRewardedVideoAdListener
         AppMetrica.LoggedEvent("Куплено оружие " + selectedWeapon.weaponName, false);
         selectedWeapon.bought = true;
         selectedWeapon.setWasWatched(true);
-        gameData.weapons[selectedWeapon.weaponName].ammo = selectedWeapon.ammoIncreaseAmount * 3;
+        selectedWeapon.ammo = selectedWeapon.ammoIncreaseAmount * 3;
         saveGameData();
         getMoneyValues();
         //заправляем визуальную часть

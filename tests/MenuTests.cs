@@ -56,6 +56,41 @@ public class MenuTests
     }
 
     [Fact]
+    public void M3_MarketShowsCategoryAndBuysWeaponAndAmmo()
+    {
+        World.StartMenu();
+        Run("wait 1", "click MarketButton");
+        Assert.Equal("4 / 4", Text("SecondaryAvailableLabel"));
+        Assert.Equal("0 / 3", Text("MainAvailableLabel"));
+        Run("click SecondaryCategory");
+        Assert.True(Active("Card_uzi"));
+        Assert.False(Active("Card_m16"));
+        Assert.False(Interactable("Card_silencer_Buy"));
+        Assert.True(Active("Card_uzi_New"));
+
+        Run("click Card_uzi");
+        Assert.Equal("UZI", Text("WeaponName"));
+        Assert.Equal("Урон: 15", Text("DamageLabel"));
+        Assert.False(Active("Card_uzi_New"));
+        Run("click BuySoftButton");
+        Assert.True(Active("BuyPanel"));
+        Run("click BuyButton1");
+
+        Assert.False(Active("BuyPanel"));
+        Assert.Equal("200", Text("SoftMoneyLabel"));
+        Assert.True(Active("CheckMark"));
+        Assert.Equal("GunBuySecondary", Find<MainMenuView>("MainMenu").soundSource.clip.name);
+        Assert.True(Saved().weapons["uzi"].isBought);
+        Assert.Equal(180, Saved().weapons["uzi"].ammo);
+
+        Run("click BuyAmmoButton");
+        Assert.Equal("240", Text("AmmoLabel"));
+        Assert.Equal(120, Saved().getSoftMoneyAmount());
+        Run("click BackButton");
+        Assert.False(Interactable("Card_uzi_Buy"));
+    }
+
+    [Fact]
     public void M4_TrialStartsFromRewardedVideoAndDemoTimerEndsIt()
     {
         World.StartMenu();
