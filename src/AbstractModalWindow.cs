@@ -75,7 +75,7 @@ public abstract class AbstractModalWindow : MonoBehaviour
             Button curButton = buttons[i];
             if (ChangeLabels)
             {
-                curButton.GetComponentInChildren<LocLabel>().key = _buttonElements[i].title;
+                curButton.GetComponentInChildren<LocLabel>(true).key = _buttonElements[i].title;
             }
             // Copied to a local so each lambda keeps its own action rather than the shared loop
             // index.
