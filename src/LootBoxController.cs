@@ -54,7 +54,7 @@ public class LootBoxController : MonoBehaviour
             {
                 case LootBoxTypes.RewardType.softMoney: gameData.changeSoftMoneyValue(-rewardAmounts[i]); break;
                 case LootBoxTypes.RewardType.hardMoney: gameData.changeHardMoneyValue(-rewardAmounts[i]); break;
-                case LootBoxTypes.RewardType.xp: gameData.xp.addXp(rewardAmounts[i]); break;
+                case LootBoxTypes.RewardType.xp: MainMenuView.instance.presenter.addXp(rewardAmounts[i]); break;
                 case LootBoxTypes.RewardType.energy: gameData.energy = Mathf.Min(gameData.energy + rewardAmounts[i], gameData.energyMax); break;
             }
         }

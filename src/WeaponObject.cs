@@ -77,6 +77,7 @@ public class WeaponObject : MonoBehaviour
     public void setWeaponAvailableView()
     {
         lockPanel.SetActive(false);
+        newWeaponLabel.SetActive(!wasWatched);
     }
 
     public void setWeaponUnavailableView()

@@ -137,4 +137,96 @@ public class MenuTests
         Assert.Equal("Настройки", Text("SettingsTitle"));
         Assert.True(Saved().getMusicState());
     }
+
+    [Fact]
+    public void M8_LootBoxOpensAndCollects()
+    {
+        World.StartMenu();
+        Run("wait 1", "click DebugButton", "click AddLootBoxDebug", "click AddLootBoxDebug", "click RemoveLootBoxDebug", "click AddLootBoxDebug");
+        Assert.Equal("2", Text("LootBoxesCount"));
+        Run("click DebugButton", "click LootBoxOpenButton");
+        Assert.True(Active("LootBoxScreen"));
+        Assert.StartsWith("+", Text("LootReward1"));
+
+        GameData before = Saved();
+        int soft = 0, hard = 0, xp = 0;
+        foreach (string label in new[] { "LootReward1", "LootReward2", "LootReward3" })
+        {
+            string[] reward = Text(label).Substring(1).Split(' ');
+            int amount = int.Parse(reward[0]);
+            soft += reward[1] == "softMoney" ? amount : 0;
+            hard += reward[1] == "hardMoney" ? amount : 0;
+            xp += reward[1] == "xp" ? amount : 0;
+        }
+        Run("click LootBoxCollect", "click LootBoxClose");
+
+        GameData after = Saved();
+        Assert.Equal(1, after.lootBoxesAmount);
+        Assert.Equal("1", Text("LootBoxesCount"));
+        Assert.Equal(before.getSoftMoneyAmount() + soft, after.getSoftMoneyAmount());
+        Assert.Equal(before.getHardMoneyAmount() + hard, after.getHardMoneyAmount());
+        Assert.Equal(xp, after.xp.getCurrentXp());
+        Assert.Equal(5, after.energy);
+        Assert.Equal(after.getSoftMoneyAmount().ToString(), Text("SoftMoneyLabel"));
+        Assert.Equal(xp + " / 1000", Text("XpDebugLabel"));
+        Assert.False(Active("LootBoxScreen"));
+    }
+
+    [Fact]
+    public void M9_XpRaisesLevelUnlocksWeaponAndShowsNewLevel()
+    {
+        string dir = World.StartMenu();
+        Run("wait 1", "click DebugButton", "click AddXpDebug");
+        Assert.Equal(0.5f, Find<UnityEngine.UI.Slider>("XpSlider").value);
+        Run("click AddXpDebug", "click MarketButton", "click MainCategory");
+        Assert.Equal("2", Text("XpLevelLabel"));
+        Assert.False(Active("Card_m16_Lock"));
+        Assert.True(Active("Card_m16_New"));
+        Assert.True(Active("Card_ak47_Lock"));
+
+        Host.Start(dir);
+        Assert.True(Active("NewLevelPanel"));
+        Assert.Equal("2", Text("NewLevelLabel"));
+        Run("click NewLevelClose", "click DebugButton", "click ResetXpDebug");
+        Assert.False(Active("NewLevelPanel"));
+        Assert.Equal("1", Text("XpLevelLabel"));
+        Assert.Equal(0, Saved().xp.getCurrentXp());
+    }
+
+    [Fact]
+    public void M11_MenuTutorialRunsAfterLevelOneAndIsSaved()
+    {
+        Menu.StartWith(data => data.levels[GameData.FIRST_LEVEL].completed = true);
+        Run("wait 1", "click PlayButton", "click Campaign1", "wait 2");
+        Assert.False(Interactable("Level1"));
+        Assert.True(Active("Level2Highlight"));
+        Run("click Level2", "wait 1", "click MarketButton", "click SecondaryCategory", "wait 2");
+        Assert.False(Interactable("MainCategory"));
+        Run("click Card_tes9_Buy", "click BuyButton1", "wait 1", "click BackButton", "click BackButton", "wait 0.1");
+
+        Assert.True(Active("StartMission"));
+        Assert.True(Interactable("StartMission"));
+        GameData saved = Saved();
+        Assert.True(saved.mainMenuTutorialComplete);
+        Assert.True(saved.weapons["tes9"].isBought);
+        Assert.Contains("tes9", saved.selectedWeapons);
+        Assert.Equal("TES9", Text("SecondarySlot"));
+    }
+
+    [Fact]
+    public void M16_DebugPanelLevelsDebugAndModeScroller()
+    {
+        Menu.StartWith(data => { data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; });
+        Assert.False(Interactable("PlayButton"));
+        Run("wait 1");
+        Assert.True(Interactable("PlayButton"));
+        Assert.False(Interactable("FreeModeButton"));
+        Assert.False(Active("DebugPanel"));
+        Run("click DebugButton");
+        Assert.True(Active("DebugPanel"));
+        Run("set LevelsDebugToggle true", "click DebugButton", "click PlayButton", "click Campaign1");
+        Assert.False(Active("DebugPanel"));
+        Assert.True(Interactable("Level3"));
+        LevelsDebug.enabled = false;
+    }
 }

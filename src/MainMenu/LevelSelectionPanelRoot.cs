@@ -4,7 +4,8 @@ using UnityEngine.UI;
 namespace MainMenu
 {
     /// <summary>
-    /// The missions of a campaign: a card a mission, open once the mission before it is complete.
+    /// The missions of a campaign: a card a mission, open once the mission before it is complete
+    /// (all open with LevelsDebug on).
     /// A card leads to the mission's briefing.
     /// </summary>
     public class LevelSelectionPanelRoot : MarketScreenPanelRoot
@@ -29,8 +30,17 @@ namespace MainMenu
             for (int i = 0; i < cards.Length; i++)
             {
                 string previous = Service.SceneLoader.GenerateLevelName(campaignIndex, i);
-                cards[i].interactable = i == 0 || (gameData.levels.ContainsKey(previous) && gameData.levels[previous].completed);
+                cards[i].interactable = i == 0 || LevelsDebug.enabled || (gameData.levels.ContainsKey(previous) && gameData.levels[previous].completed);
             }
+        }
+
+        /// <summary>
+        /// Shown, the panel lets a waiting menu tutorial begin with its cards.
+        /// </summary>
+        public override void Show()
+        {
+            base.Show();
+            MainMenuView.instance.container.mainmenuTutorial.canToStartTutor = true;
         }
 
         public void AllCardsSetIncactive()
