@@ -25,6 +25,64 @@ public class MenuRulesTests
     }
 
     [Fact]
+    public void EnergyNeverPassesItsMaximumNorGoesBelowZero()
+    {
+        double now = (DateTime.UtcNow - new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+        Menu.StartWith(data => { data.energy = 4; data.energyTimerLastTimeChecked = now - 7200; });
+        Run("wait 1", "click DebugButton", "click AddEnergyDebug");
+        Assert.Equal("5/5", Text("EnergyLabel"));
+        Assert.Equal(5, Saved().energy);
+
+        for (int i = 0; i < 7; i++)
+            Run("click RemoveEnergyDebug");
+        Assert.Equal("0/5", Text("EnergyLabel"));
+        Assert.Equal(0, Saved().energy);
+    }
+
+    [Fact]
+    public void XpLevelsEveryThousandPoints()
+    {
+        var xp = new GameData.XP();
+        xp.addXp(999);
+        Assert.Equal(1, xp.getCurrentLevel());
+        Assert.False(xp.newLevel);
+        Assert.Equal(0.999f, xp.getPercentInToLevel(), 3);
+        xp.addXp(1);
+        Assert.Equal(2, xp.getCurrentLevel());
+        Assert.Equal(0, xp.getCurrentXp());
+        Assert.True(xp.newLevel);
+        xp.addXp(2500);
+        Assert.Equal(4, xp.getCurrentLevel());
+        Assert.Equal(500, xp.getCurrentXp());
+        xp.setXp(0);
+        Assert.Equal(1, xp.getCurrentLevel());
+        Assert.False(xp.newLevel);
+    }
+
+    [Fact]
+    public void PanelStackShowsOnlyTheLastAndKeepsTheFirst()
+    {
+        World.StartMenu();
+        var presenter = Find<MainMenuPresenter>("MainMenu");
+        var view = Find<MainMenuView>("MainMenu");
+        presenter.OpenPanel(view.settingsScreen);
+        presenter.OpenPanel(view.container.energyPanel);
+        presenter.OpenPanel(view.currencyScreen);
+        Assert.True(view.currencyScreen.activeSelf);
+        Assert.False(view.container.energyPanel.activeSelf);
+        Assert.False(view.settingsScreen.activeSelf);
+
+        presenter.CloseLastPanel();
+        Assert.False(view.currencyScreen.activeSelf);
+        Assert.True(view.container.energyPanel.activeSelf);
+        presenter.CloseLastPanel();
+        presenter.CloseLastPanel();
+        presenter.CloseLastPanel();
+        Assert.True(view.container.mainScreen.activeSelf);
+        Assert.False(view.settingsScreen.activeSelf);
+    }
+
+    [Fact]
     public void NetworkWindowPausesAndRestoresTheTimeScaleBeforeItsAction()
     {
         World.StartMenu();

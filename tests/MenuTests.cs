@@ -139,6 +139,66 @@ public class MenuTests
     }
 
     [Fact]
+    public void M6_EnergyRefillsFromSavedTimeAndIsBoughtOrRewarded()
+    {
+        double now = (DateTime.UtcNow - new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+        Menu.StartWith(data => { data.energy = 1; data.energyTimerLastTimeChecked = now - 1500; });
+        Run("wait 1");
+        Assert.Equal("3/5", Text("EnergyLabel"));
+        Assert.StartsWith("05:00", Text("EnergyTimerLabel"));
+        Assert.Equal(3, Saved().energy);
+
+        Run("click EnergyButton", "click EnergyBuyButton");
+        Assert.Equal("4/5", Text("EnergyLabel"));
+        Assert.Equal("9", Text("HardMoneyLabel"));
+        Run("click EnergyButton", "click RewardEnergyButton");
+        Assert.Equal("5/5", Text("EnergyLabel"));
+        Run("click RewardEnergyButton", "click EnergyButton");
+        Assert.Equal(5, Saved().energy);
+        Assert.False(Interactable("EnergyBuyButton"));
+    }
+
+    [Fact]
+    public void M6_BriefingWithoutEnergyOrNetworkShowsItsWindow()
+    {
+        Menu.StartWith(data => { data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; data.energy = 0; });
+        Run("wait 1", "click PlayButton", "click Campaign1", "click Level1", "click StartMission");
+        Assert.True(Active("EnergyErrorPanel"));
+        Assert.Equal("Нет энергии", Text("EnergyErrorQuestion"));
+        Run("click EnergyErrorButton1");
+        Assert.False(Active("EnergyErrorPanel"));
+
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Run("click StartMission");
+        Assert.True(Active("NetworkErrorPanel"));
+        Assert.Equal(0, Saved().energy);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void M7_CurrencyScreenAndStoreStaysUnpaid()
+    {
+        World.StartMenu();
+        Run("wait 1", "click SoftCurrencyButton");
+        Assert.Equal("2.99 $", Text("CurrencyBuy2"));
+        Assert.Equal("+ 15000", Text("CurrencyReceive3"));
+
+        Run("click CurrencyBuy2");
+        Assert.True(Active("NetworkErrorPanel"));
+        Assert.Equal(0f, Time.timeScale);
+        Run("click NetworkErrorButton1", "wait 1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Active("NetworkErrorPanel"));
+        Assert.Equal("1000", Text("SoftMoneyLabel"));
+
+        Run("click CurrencyFree");
+        Assert.Equal("2000", Text("SoftMoneyLabel"));
+        Run("click BackButton", "click HardCurrencyButton", "click CurrencyFree", "click DebugButton", "click AddHardDebug");
+        Assert.Equal("511", Text("HardMoneyLabel"));
+        Assert.Equal(511, Saved().getHardMoneyAmount());
+    }
+
+    [Fact]
     public void M8_LootBoxOpensAndCollects()
     {
         World.StartMenu();
@@ -194,6 +254,31 @@ public class MenuTests
     }
 
     [Fact]
+    public void M10_FirstPlayStartsLevelOneAndLaterBriefingStartsTheMission()
+    {
+        World.StartMenu();
+        RegisterLevels();
+        Run("wait 1", "click PlayButton", "wait 0.1");
+        Assert.Equal("level_1001", SceneManager.GetActiveScene().name);
+        Assert.Equal(3, Saved().achievements.Count);
+
+        Menu.StartWith(data => { data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; });
+        RegisterLevels();
+        Run("wait 1", "click PlayButton", "click Campaign1");
+        Assert.True(Interactable("Level2"));
+        Assert.False(Interactable("Level3"));
+        Run("click Level2");
+        Assert.Equal("1 - 2", Text("MissionLabel"));
+        Run("click StartMission");
+        GameData saved = Saved();
+        Assert.Equal(4, saved.energy);
+        Assert.Equal(2, saved.lastMissionSelected);
+        Assert.Equal(1000, saved.bonusLevelComplete);
+        Run("wait 0.1");
+        Assert.Equal("level_1002", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void M11_MenuTutorialRunsAfterLevelOneAndIsSaved()
     {
         Menu.StartWith(data => data.levels[GameData.FIRST_LEVEL].completed = true);
@@ -211,6 +296,43 @@ public class MenuTests
         Assert.True(saved.weapons["tes9"].isBought);
         Assert.Contains("tes9", saved.selectedWeapons);
         Assert.Equal("TES9", Text("SecondarySlot"));
+    }
+
+    [Fact]
+    public void M12_GoldenGunOfferOnEverySecondMarketVisit()
+    {
+        Menu.StartWith(data => { data.levels["level_1002"].completed = true; data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; });
+        Run("wait 1", "click MarketButton");
+        Assert.True(Active("GoldenGunOffer"));
+        Run("click GoldenGunOfferClose", "click BackButton", "click MarketButton");
+        Assert.False(Active("GoldenGunOffer"));
+        Run("click BackButton", "click MarketButton");
+        Assert.True(Active("GoldenGunOffer"));
+    }
+
+    [Fact]
+    public void M13_BackButtonAndEscapeCloseTheLastPanel()
+    {
+        World.StartMenu();
+        Run("wait 1", "click MarketButton", "click SecondaryCategory", "click Card_gun");
+        Run("click BackButton");
+        Assert.True(Active("WeaponsPanel"));
+        Assert.False(Active("DetailsScreen"));
+        Run("key Escape");
+        Assert.True(Active("MarketScreen"));
+        Run("click BackButton", "click BackButton");
+        Assert.True(Active("MainScreen"));
+        Assert.Equal("BackButton", Find<MainMenuView>("MainMenu").soundSource.clip.name);
+    }
+
+    [Fact]
+    public void M14_AdRemovalGoesToTheStoreUnpaid()
+    {
+        World.StartMenu();
+        Run("wait 1", "click SettingsButton", "click AdRemoveButton");
+        Assert.True(Active("NetworkErrorPanel"));
+        Assert.False(Saved().adDisabled);
+        Assert.True(Interactable("AdRemoveButton"));
     }
 
     [Fact]
