@@ -1,3 +1,4 @@
+using AppodealAds.Unity.Api;
 using MainMenu;
 using System;
 using System.Collections.Generic;
@@ -247,7 +248,7 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
 
     void setupAppodeal()
     {
-        
+        Appodeal.setRewardedVideoCallbacks(marketView);
     }
 
     
@@ -322,7 +323,7 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
     void checkMusicAndSoundStates()
     {
         bool sound = gameData.getSoundState();
-        bool music = gameData.getSoundState();
+        bool music = gameData.getMusicState();
         if (sound)
         {
             soundState = 1;
