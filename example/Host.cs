@@ -35,6 +35,12 @@ public static class Host
             PlayerLoop.RegisterResource(path, new TextAsset(File.ReadAllText(file)));
         }
         PlayerLoop.RegisterScene("MainMenu", 0, MainMenuScene.Build);
+        for (int mission = 1; mission <= 3; mission++)
+        {
+            int level = mission;
+            PlayerLoop.RegisterScene(Service.SceneLoader.GenerateLevelName(1, level), level, () => LevelScene.Build(level));
+        }
+        LevelPrefabs.Register();
     }
 
     /// <summary>
