@@ -1,0 +1,124 @@
+using System.Linq;
+using ThirdPersonCover;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// L1 level start and L2 shooting, on the scene level_1001 built by the example.
+/// </summary>
+public class LevelTests
+{
+    static GameObject Find(string _name)
+    {
+        return PlayerLoop.FindObject(_name);
+    }
+
+    static CharacterMain Character(string _name)
+    {
+        return Find(_name).GetComponent<CharacterMain>();
+    }
+
+    /// <summary>
+    /// The save file as the menu leaves it, changed by _change, then the level loaded.
+    /// </summary>
+    static void LoadLevel(System.Action<GameData> _change = null)
+    {
+        World.StartMenu();
+        var files = new Service.GameDataFileWork();
+        GameData data = files.LoadGameData();
+        if (_change != null)
+            _change(data);
+        files.SaveGameData(data);
+        Host.Command("load level_1001");
+        PlayerLoop.Run(1f);
+    }
+
+    [Fact]
+    public void LevelStartGivesThePlayerTheSavedWeaponsAndTheEnemiesWeaponsAIAndMarkers()
+    {
+        LoadLevel(data =>
+        {
+            data.weapons["ak47"].isBought = true;
+            data.weapons["ak47"].ammo = 75;
+            data.selectedWeapons.Add("ak47");
+            data.selectedWeapons.Add("gun");
+            data.inPackGrenades = 2;
+        });
+
+        CharacterMain player = Character("Player");
+        Assert.Equal(100f, player.characterHealth);
+        Assert.Equal("ak47", player.currentWeapon.weaponName);
+        Assert.Equal("mixamorig:RightHand", player.currentWeapon.transform.parent.name);
+        Weapon.WeaponResource ak47 = player.characterWeaponsSet.GetWeaponResource("ak47");
+        Assert.Equal(30, ak47.rounds);
+        Assert.Equal(45, ak47.allHavingrounds);
+        Assert.False(player.characterWeaponsSet.GetWeaponResource("uzi").IsWeaponCanBeUsed());
+        Assert.Equal("Reload: active, text \"30 / 45\", interactable", Host.Show("Reload"));
+        Assert.Equal("Throw: active, text \"2\", interactable", Host.Show("Throw"));
+        Assert.NotNull(player.throwWeapon);
+
+        foreach (string name in new[] { "Enemy1", "Enemy2", "Enemy3" })
+        {
+            CharacterMain enemy = Character(name);
+            Assert.Equal("gun", enemy.currentWeapon.weaponName);
+            Assert.NotNull(enemy.GetComponent<MobAI>().navigationAnchor);
+            Assert.NotNull(enemy.GetComponent<MobAI>().GetCurrentMission());
+        }
+        Assert.Equal(3, Object.FindObjectsOfType<EnemyNPCMapMarker>().Length);
+    }
+
+    [Fact]
+    public void ShotsKillTheEnemiesWithXPAndLootAndTheLastKillCompletesTheLevel()
+    {
+        LoadLevel();
+        CharacterMain enemy = Character("Enemy1");
+        GameData data = MainInGameLogic.GetInstance().cachedGameData;
+
+        Host.Command("click Shoot");
+        Assert.True(enemy.characterHealth < 100f);
+        for (int i = 0; i < 10 && enemy.cachedCharacterController.characterState == CharacterStates.Active; i++)
+        {
+            PlayerLoop.Run(0.4f);
+            Host.Command("click Shoot");
+        }
+        Assert.Equal(CharacterStates.Dead, enemy.cachedCharacterController.characterState);
+        Assert.False(enemy.GetComponent<Rigidbody>().detectCollisions);
+        Assert.False(enemy.transform.Find("mixamorig:Hips").GetComponent<Rigidbody>().isKinematic);
+        Assert.Equal(100, data.xp.getCurrentXp());
+        Assert.Equal(1f, MainInGameLogic.GetInstance().mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.DoKills));
+        Assert.Equal(30, MainInGameLogic.GetInstance().mainvariables.progressPercent);
+        PlayerLoop.Run(0.5f);
+        Assert.NotEmpty(Object.FindObjectsOfType<LootItem>());
+
+        for (int i = 0; i < 40 && MainInGameLogic.GetInstance().gameState == MainInGameLogic.GameState.running; i++)
+        {
+            PlayerLoop.Run(0.4f);
+            Host.Command("click Shoot");
+        }
+        Assert.Equal(MainInGameLogic.GameState.finished, MainInGameLogic.GetInstance().gameState);
+        Assert.Equal(100, MainInGameLogic.GetInstance().mainvariables.progressPercent);
+        GameData saved = new Service.GameDataFileWork().LoadGameData();
+        Assert.True(saved.levels["level_1001"].completed);
+        Assert.Equal(300, saved.xp.getCurrentXp());
+        Assert.True(saved.weapons["gun"].ammo < 60);
+        PlayerLoop.Run(3.5f);
+        Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void AnAimedShotAtTheHeadKillsAtOnce()
+    {
+        LoadLevel();
+        CharacterMain enemy = Character("Enemy1");
+        Host.Command("click Aim");
+        ThirdPersonCamera view = MainController.instance.playerCamera;
+        Vector3 toHead = enemy.transform.Find("head").position - view.transform.position;
+        view.Vertical = -(float)System.Math.Atan2(toHead.y, toHead.z) * Mathf.Rad2Deg;
+        PlayerLoop.Frame();
+
+        Host.Command("click Shoot");
+
+        Assert.Equal(CharacterStates.Dead, enemy.cachedCharacterController.characterState);
+        Assert.Equal(1f, MainInGameLogic.GetInstance().mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.DoHeadshots));
+    }
+}
