@@ -8,8 +8,8 @@ using Xunit;
 using static Menu;
 
 /// <summary>
-/// M17 pause menu and the in-game modal window (M15), through the level scenes as the example
-/// builds them.
+/// L10 the first level's tutorial, L11 comics, M17 pause menu and the in-game modal
+/// window (M15), through the level scenes as the example builds them.
 /// </summary>
 public class LevelScriptedTests
 {
@@ -37,6 +37,106 @@ public class LevelScriptedTests
         try { Run(_lines); }
         finally { Console.SetOut(console); }
         return log.ToString();
+    }
+
+    [Fact]
+    public void L10_TutorialStepsRunInOrderAndTurnTheControlsOnStepByStep()
+    {
+        Load("level_1001");
+        Run("wait 0.1", "click ComicsSkip", "wait 3");
+        Assert.False(Active("Aim"));
+        Assert.False(Active("ChangeWeapon"));
+        Assert.False(Active("Throw"));
+        Assert.False(Find<Image>("MinimapButton").raycastTarget);
+        Assert.False(Find<Image>("Joystick").raycastTarget);
+        Assert.True(Active("Arrow1"));
+        for (int i = 0; i < 10 && !Dead("Enemy1"); i++)
+            Run("click Shoot", "wait 0.4");
+        Assert.False(Dead("Enemy2"));
+
+        Run("wait 3.5");
+        Assert.False(Active("Arrow1"));
+        Assert.True(Active("CoverMarker"));
+        Assert.False(Active("Hide"));
+        Run("set JoystickX 1", "set JoystickY 1", "wait 1", "set JoystickX 0", "set JoystickY 0", "click Hide");
+        Assert.False(Active("CoverMarker"));
+        Run("wait 2");
+        Assert.True(Active("Aim"));
+        Assert.True(Active("Arrow2"));
+        Assert.True(Active("Enemy3"));
+
+        Run("click Aim", "wait 2");
+        Assert.True(Dead("Enemy2"));
+        Run("wait 4.5");
+        Assert.False(Active("Aim"));
+        Assert.True(Active("Throw"));
+        Assert.False(Find<AutoFire>("Player").enabled);
+        Assert.True(Active("Enemy4") && Active("Enemy5"));
+        Assert.Null(PlayerLoop.FindObject("CoverPlace"));
+
+        Run("click Throw", "wait 2.5");
+        Assert.True(Dead("Enemy4") && Dead("Enemy5"));
+        Assert.False(Active("Throw"));
+        Assert.True(Active("Aim"));
+        Assert.True(Find<AutoFire>("Player").enabled);
+        Assert.Equal("gun", Character("Player").currentWeapon.weaponName);
+
+        Run("click Aim", "wait 2");
+        Assert.True(Saved().levels["level_1001"].completed);
+    }
+
+    [Fact]
+    public void L10_TheTutorialKeepsThePlayersHealthAtHalfAndOneGrenade()
+    {
+        Load("level_1001");
+        Run("click ComicsPlay", "wait 0.5");
+        CharacterMain player = Character("Player");
+        Weapon.WeaponResource grenades = player.characterWeaponsSet.GetWeaponResource("throwweapon");
+
+        player.characterHealth = 10f;
+        grenades.rounds = 0;
+        grenades.allHavingrounds = 0;
+        PlayerLoop.Frame();
+        Assert.Equal(player.InitialCharacterHealth / 2, player.characterHealth);
+        Assert.Equal(1, grenades.allHavingrounds);
+        Assert.Equal("1", Text("Throw"));
+
+        player.characterHealth = 60f;
+        grenades.allHavingrounds = 2;
+        PlayerLoop.Frame();
+        Assert.Equal(60f, player.characterHealth);
+        Assert.Equal(2, grenades.allHavingrounds);
+    }
+
+    [Fact]
+    public void L11_TheComicPausesAndSwapsCameraAndCanvasUntilPlayOrSkip()
+    {
+        StartWith(data => { });
+        string log = Log("wait 0.2", "load level_1001", "wait 0.5");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Active("ComicsCanvas") && Active("ComicsCamera"));
+        Assert.False(Active("Main"));
+        Assert.False(Find<Camera>("PlayerCamera").enabled);
+        Assert.False(Find<AudioListener>("PlayerCamera").enabled);
+        Assert.False(Active("Tutorial"));
+        Assert.Contains("Tutorial [step 8]", log);
+
+        log = Log("click ComicsSkip");
+        Assert.Contains("ad 256 shown", log);
+        Assert.Contains("Комикс пропущен", log);
+        Assert.Contains("Tutorial [step 9]", log);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Active("Main"));
+        Assert.True(Find<Camera>("PlayerCamera").enabled && Find<AudioListener>("PlayerCamera").enabled);
+        Assert.Null(PlayerLoop.FindObject("Comics"));
+        Assert.True(Active("Tutorial"));
+
+        Run("load level_1001", "wait 0.1");
+        log = Log("click ComicsPlay");
+        Assert.Contains("Комикс досмотрен", log);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Active("Main"));
+        Assert.True(Active("Tutorial"));
     }
 
     [Fact]

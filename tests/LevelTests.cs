@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// L1 level start and L2 shooting, on the scene level_1001 built by the example.
+/// L1 level start and L2 shooting, on the scene level_1003 built by the example (level_1001 holds
+/// the comic and the tutorial).
 /// </summary>
 public class LevelTests
 {
@@ -29,7 +30,7 @@ public class LevelTests
         if (_change != null)
             _change(data);
         files.SaveGameData(data);
-        Host.Command("load level_1001");
+        Host.Command("load level_1003");
         PlayerLoop.Run(1f);
     }
 
@@ -57,14 +58,14 @@ public class LevelTests
         Assert.Equal("Throw: active, text \"2\", interactable", Host.Show("Throw"));
         Assert.NotNull(player.throwWeapon);
 
-        foreach (string name in new[] { "Enemy1", "Enemy2", "Enemy3" })
+        foreach (string name in new[] { "Enemy1", "Enemy2", "Enemy3", "Enemy4", "Enemy5" })
         {
             CharacterMain enemy = Character(name);
             Assert.Equal("gun", enemy.currentWeapon.weaponName);
             Assert.NotNull(enemy.GetComponent<MobAI>().navigationAnchor);
             Assert.NotNull(enemy.GetComponent<MobAI>().GetCurrentMission());
         }
-        Assert.Equal(3, Object.FindObjectsOfType<EnemyNPCMapMarker>().Length);
+        Assert.Equal(5, Object.FindObjectsOfType<EnemyNPCMapMarker>().Length);
     }
 
     [Fact]
@@ -75,8 +76,8 @@ public class LevelTests
         GameData data = MainInGameLogic.GetInstance().cachedGameData;
 
         Host.Command("click Shoot");
-        Assert.True(enemy.characterHealth < 100f);
-        for (int i = 0; i < 10 && enemy.cachedCharacterController.characterState == CharacterStates.Active; i++)
+        Assert.True(enemy.characterHealth < enemy.maxCharacterHealth);
+        for (int i = 0; i < 15 && enemy.cachedCharacterController.characterState == CharacterStates.Active; i++)
         {
             PlayerLoop.Run(0.4f);
             Host.Command("click Shoot");
@@ -86,11 +87,11 @@ public class LevelTests
         Assert.False(enemy.transform.Find("mixamorig:Hips").GetComponent<Rigidbody>().isKinematic);
         Assert.Equal(100, data.xp.getCurrentXp());
         Assert.Equal(1f, MainInGameLogic.GetInstance().mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.DoKills));
-        Assert.Equal(30, MainInGameLogic.GetInstance().mainvariables.progressPercent);
+        Assert.Equal(20, MainInGameLogic.GetInstance().mainvariables.progressPercent);
         PlayerLoop.Run(0.5f);
         Assert.NotEmpty(Object.FindObjectsOfType<LootItem>());
 
-        for (int i = 0; i < 40 && MainInGameLogic.GetInstance().gameState == MainInGameLogic.GameState.running; i++)
+        for (int i = 0; i < 60 && MainInGameLogic.GetInstance().gameState == MainInGameLogic.GameState.running; i++)
         {
             PlayerLoop.Run(0.4f);
             Host.Command("click Shoot");
@@ -98,8 +99,8 @@ public class LevelTests
         Assert.Equal(MainInGameLogic.GameState.finished, MainInGameLogic.GetInstance().gameState);
         Assert.Equal(100, MainInGameLogic.GetInstance().mainvariables.progressPercent);
         GameData saved = new Service.GameDataFileWork().LoadGameData();
-        Assert.True(saved.levels["level_1001"].completed);
-        Assert.Equal(300, saved.xp.getCurrentXp());
+        Assert.True(saved.levels["level_1003"].completed);
+        Assert.Equal(500, saved.xp.getCurrentXp());
         Assert.True(saved.weapons["gun"].ammo < 60);
         PlayerLoop.Run(3.5f);
         Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

@@ -1,6 +1,6 @@
 // Stand-in for the Third Person Cover Shooter template's character motor: holds the weapons and
 // switches them through the project's WeaponMotorBornDestroy, fires through WeaponBase, reloads from
-// the reserve, throws the grenade, aims, takes cover and moves the character relative to its view.
+// the reserve, throws the grenade, aims, finds and takes cover and moves the character relative to its view.
 using System;
 using UnityEngine;
 
@@ -175,11 +175,16 @@ namespace ThirdPersonCover
         /// </summary>
         public void EnterCover()
         {
+            coverState.Main = NearestCover();
+        }
+
+        Cover NearestCover()
+        {
             Cover nearest = null;
             foreach (Cover cover in FindObjectsOfType<Cover>())
                 if (cover.Contains(transform.position) && (nearest == null || gameObject.Distance(cover.gameObject) < gameObject.Distance(nearest.gameObject)))
                     nearest = cover;
-            coverState.Main = nearest;
+            return nearest;
         }
 
         public CoverState GetCoverState()
@@ -205,6 +210,10 @@ namespace ThirdPersonCover
         {
             if (coverState.Main != null && !coverState.Main.Contains(transform.position))
                 coverState.Main = null;
+            // The controller learns whether a cover can be taken here (the player's shows Hide).
+            HidingPlaceType hiding = NearestCover() != null ? HidingPlaceType.Horizontal : HidingPlaceType.None;
+            if (controller != null && controller.possibleHiding != hiding)
+                controller.possibleHiding = hiding;
             if (!IsAlive || movement == Vector2.zero)
                 return;
             Vector2 speed = controller.moveSpeed;
