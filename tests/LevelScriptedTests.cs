@@ -8,7 +8,7 @@ using Xunit;
 using static Menu;
 
 /// <summary>
-/// L10 the first level's tutorial, L11 comics, M17 pause menu and the in-game modal
+/// L9 graffiti, L10 the first level's tutorial, L11 comics, M17 pause menu and the in-game modal
 /// window (M15), through the level scenes as the example builds them.
 /// </summary>
 public class LevelScriptedTests
@@ -37,6 +37,58 @@ public class LevelScriptedTests
         try { Run(_lines); }
         finally { Console.SetOut(console); }
         return log.ToString();
+    }
+
+    [Fact]
+    public void L9_TheGraffitiTutorialLeadsToBothWallsAndIsSavedAsComplete()
+    {
+        Load("level_1002");
+        ThirdPersonCamera view = MainController.instance.playerCamera;
+        Run("wait 1");
+        Assert.False(Active("PaintGraffity"));
+        Run("wait 3");
+        Assert.True(Interactable("PaintGraffity"));
+        Run("click PaintGraffity", "wait 0.3");
+        Assert.False(Find<CanvasGroup>("Controls").interactable);
+        Assert.InRange(view.Horizontal, 5f, 80f);
+        Run("wait 0.8");
+        Assert.InRange(view.Horizontal, 83f, 97f);
+        Assert.InRange(Find<Transform>("GraffitiPainting1").localScale.x, 0.1f, 0.9f);
+        Assert.False(Active("GraffitiSpot1"));
+        Run("wait 2");
+        Assert.True(Find<GraffityObject>("GraffitiWall1").isCompleted);
+        Assert.Equal(1f, Find<Transform>("GraffitiPainting1").localScale.x);
+        Assert.Equal(1f, MainInGameLogic.GetInstance().mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.PaintGraffity));
+        Assert.True(Find<CanvasGroup>("Controls").interactable);
+        Assert.Equal("gun", Character("Player").currentWeapon.weaponName);
+        Assert.False(Interactable("PaintGraffity"));
+
+        Run("set JoystickX -1", "wait 1.8", "set JoystickX 0", "wait 0.1", "click PaintGraffity", "wait 3");
+        Assert.InRange(view.Horizontal, -7f, 7f);
+        Assert.True(Find<GraffityObject>("GraffitiWall2").isCompleted);
+        Assert.True(MainProcessLogic.instance.postBox.gameData.secondLevelTutorComplete);
+        MainInGameLogic.GetInstance().AllEnemiesDead();
+        Assert.True(Saved().secondLevelTutorComplete);
+
+        Run("load level_1002", "wait 4");
+        Assert.True(Active("PaintGraffity"));
+        Assert.False(Active("GraffitiMarker1"));
+    }
+
+    [Fact]
+    public void L9_PaintingIsCancelledWhenThePlayerDies()
+    {
+        Load("level_1002", data => data.secondLevelTutorComplete = true);
+        Run("wait 0.5", "click PaintGraffity", "wait 1");
+        Assert.True(Find<Transform>("GraffitiPainting1").localScale.x > 0f);
+
+        Character("Player").GetDamage(1000f, Character("Enemy1").currentWeapon.gameObject);
+        Run("wait 1.5");
+
+        Assert.Equal(0f, Find<Transform>("GraffitiPainting1").localScale.x);
+        Assert.True(Active("GraffitiSpot1"));
+        Assert.False(Find<GraffityObject>("GraffitiWall1").isCompleted);
+        Assert.Equal(0f, MainInGameLogic.GetInstance().mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.PaintGraffity));
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using static SceneKit;
 /// <summary>
 /// The scripted content of the level scenes: in every level the pause menu (GameMenuView) and the
 /// in-game modal window; in level_1001 the comic and the first level's Tutorial with its bots,
-/// cover, marker and arrows.
+/// cover, marker and arrows; in level_1002 the graffiti wall with Tutorial2ndLevel's marker.
 /// </summary>
 public static class LevelScripted
 {
@@ -19,6 +19,8 @@ public static class LevelScripted
         GameMenu(main);
         if (_mission == 1)
             FirstLevelTutorial(Comics());
+        if (_mission == 2)
+            Graffiti();
     }
 
     /// <summary>
@@ -103,5 +105,45 @@ public static class LevelScripted
         container.Marker1.transform.position = container.coverPlace.transform.position;
 
         _tutorial.AddComponent<Tutorial>().container = container;
+    }
+
+    /// <summary>
+    /// A graffiti wall painted looking along its forward, with its trigger area in front of it,
+    /// its spot and painting, and the tutorial's marker in the area.
+    /// </summary>
+    static GraffityObject Wall(int _index, Vector3 _position, float _yaw, out GameObject _marker)
+    {
+        GraffityObject wall = Add<GraffityObject>("GraffitiWall" + _index);
+        wall.transform.position = _position;
+        wall.transform.rotation = Quaternion.Euler(0f, _yaw, 0f);
+        wall.spotMarker = Obj("GraffitiSpot" + _index, wall.transform);
+        wall.painting = Obj("GraffitiPainting" + _index, wall.transform).transform;
+        wall.painting.localScale = Vector3.zero;
+        GameObject area = Obj("GraffitiArea" + _index, wall.transform);
+        area.transform.localPosition = new Vector3(0f, 0f, -1.5f);
+        BoxCollider trigger = area.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.center = new Vector3(0f, 1f, 0f);
+        trigger.size = new Vector3(3f, 2f, 2f);
+        area.AddComponent<TriggerSwitcher>();
+        _marker = Add<MoveMarker>("GraffitiMarker" + _index, null, false).gameObject;
+        _marker.transform.position = area.transform.position;
+        return wall;
+    }
+
+    /// <summary>
+    /// Tutorial2ndLevel's two walls: the first one 2 m to the player's right (painted looking along
+    /// +x), the second 7 m ahead (painted looking along +z, towards the enemies).
+    /// </summary>
+    static void Graffiti()
+    {
+        GameObject marker1, marker2;
+        GraffityObject wall1 = Wall(1, new Vector3(2f, 0f, 0f), 90f, out marker1);
+        GraffityObject wall2 = Wall(2, new Vector3(0f, 0f, 7f), 0f, out marker2);
+        Add<Tutorial2ndLevel>("Tutorial2ndLevel").container = new Tutorial2ndLevel.Container
+        {
+            marker = new[] { marker1, marker2 },
+            graffity = new[] { wall1, wall2 }
+        };
     }
 }
