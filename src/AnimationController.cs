@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Drives a character's Animator: movement in the character's space.
+/// Drives a character's Animator: movement in the character's space; for the older controllers
+/// (obsolete/) also reload, weapon hide/show, cover and getting up.
 /// </summary>
 public class AnimationController
 {
@@ -17,5 +18,36 @@ public class AnimationController
         animator.SetFloat("Horizontal", _moveDirection.x);
         animator.SetFloat("Vertical", _moveDirection.z);
         animator.SetFloat("MovementInput", _moveDirection.magnitude);
+    }
+
+    const float GET_UP_TIME = 1.5f;
+
+    public void ReloadAnimation()
+    {
+        animator.Play("Reload", 1);
+    }
+
+    public void HideWeaponAnimation()
+    {
+        animator.Play("HideWeapon", 1);
+    }
+
+    public void ShowWeaponAnimation()
+    {
+        animator.Play("ShowWeapon", 1);
+    }
+
+    public void HideAnimation(HidingPlaceType _type, bool _hiding)
+    {
+        animator.SetBool(_type == HidingPlaceType.Vertical ? "HideVertical" : "HideHorizontal", _hiding);
+    }
+
+    /// <summary>
+    /// Plays getting up from the ragdoll pose; returns how long it takes.
+    /// </summary>
+    public float GetUp()
+    {
+        animator.Play("GetUp");
+        return GET_UP_TIME;
     }
 }

@@ -47,6 +47,10 @@ public class Debug {
 		UnityEngine.Debug.LogError( msg );
 	}
 
+	public static void DrawRay( Vector3 start, Vector3 dir ) {
+		UnityEngine.Debug.DrawRay( start, dir );
+	}
+
 	public static void DrawPolyLine( Vector3[] corners, Color _color ) {
 		// Needs at least two points. Draws one segment fewer than the point count.
 		if( corners.Length < 2 )

@@ -19,7 +19,7 @@ public class EventManager : MonoBehaviour
         public GameObject sender;
         public string message;
 
-        public SimpleEvent(EventType _type, GameObject _sender, string _message)
+        public SimpleEvent(EventType _type, GameObject _sender, string _message = "")
         {
             type = _type;
             sender = _sender;

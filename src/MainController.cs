@@ -10,7 +10,7 @@ public class MainController : MonoBehaviour
 {
     public enum ControllerType
     {
-        Shoot,
+        ShootWeapon,
         Aim,
         Reload,
         ThrowGrenade,
@@ -97,6 +97,19 @@ public class MainController : MonoBehaviour
         controller.SetEnabled(_available);
     }
 
+    /// <summary>
+    /// The older controllers (obsolete/) show and enable a control in one.
+    /// </summary>
+    public void SetControlActive(string _name, bool _state)
+    {
+        SetControlActive(_name, _state, _state);
+    }
+
+    public void TurnJoystic(bool _state)
+    {
+        GetControllerByType(ControllerType.JoysticPosition).SetActive(_state);
+    }
+
     public void TurnOnControlls()
     {
         GetComponent<CanvasGroup>().interactable = true;
@@ -136,7 +149,7 @@ public class MainController : MonoBehaviour
             return;
         switch (_type)
         {
-            case ControllerType.Shoot:
+            case ControllerType.ShootWeapon:
                 player.ShootPressed();
                 break;
             case ControllerType.Aim:

@@ -96,7 +96,7 @@ public static class LevelScene
         GameObject controls = UI("Controls", main.transform);
         controls.AddComponent<CanvasGroup>();
         controls.AddComponent<MainController>().playerCamera = _camera;
-        Control<BaseController>("Shoot", controls.transform, MainController.ControllerType.Shoot);
+        Control<BaseController>("Shoot", controls.transform, MainController.ControllerType.ShootWeapon);
         Control<BaseController>("Aim", controls.transform, MainController.ControllerType.Aim).highlight = UI("AimHighlight", controls.transform.Find("Aim"), false);
         ReloadController reload = (ReloadController)Control<ReloadController>("Reload", controls.transform, MainController.ControllerType.Reload);
         reload.roundsText = reload.GetComponentInChildren<Text>(true);

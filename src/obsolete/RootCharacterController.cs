@@ -521,7 +521,7 @@ namespace obsolete
         public void PlaySound(string resName, float pos = 0)
         {
             ResourceManager.ItemResponse ir = ResourceManager.instance.GetResource(resName);
-            if (ir.responseType != ResourceManager.ItemResponseType.SUCCESS) { Debug.LogError(ir.errMsg); }
+            if (ir.responseType != ResourceManager.ResponseType.Ok) { Debug.LogError(ir.errMsg); }
 
             audioSource.PlaySound(ir.data.GetObject() as AudioClip, pos);
         }
