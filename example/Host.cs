@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The host's part that Unity plays: registers the scenes and resources, loads scenes, runs frames
-/// and turns the commands click, set, key, wait, show, load and quit into input.
+/// and turns the commands click, set, drag, key, wait, show, inspect, load and quit into input.
 /// </summary>
 public static class Host
 {
@@ -69,6 +69,12 @@ public static class Host
             case "show":
                 Console.WriteLine(Show(arg));
                 return true;
+            case "inspect":
+                Console.WriteLine(Inspect(arg));
+                return true;
+            case "drag":
+                Drag(arg, words.Length > 2 ? words[2] : string.Empty);
+                break;
             case "click":
                 Click(arg);
                 break;
@@ -107,6 +113,25 @@ public static class Host
         var pointer = new PointerEventData(EventSystem.current);
         foreach (IPointerClickHandler handler in go.GetComponents<IPointerClickHandler>())
             handler.OnPointerClick(pointer);
+    }
+
+    /// <summary>
+    /// A pointer drag over the object by "DX DY": begin, one move by that delta, end.
+    /// </summary>
+    public static void Drag(string _name, string _delta)
+    {
+        GameObject go = Find(_name);
+        if (go == null)
+            return;
+        string[] d = _delta.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var pointer = new PointerEventData(EventSystem.current);
+        pointer.delta = new Vector2(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture));
+        foreach (IBeginDragHandler handler in go.GetComponents<IBeginDragHandler>())
+            handler.OnBeginDrag(pointer);
+        foreach (IDragHandler handler in go.GetComponents<IDragHandler>())
+            handler.OnDrag(pointer);
+        foreach (IEndDragHandler handler in go.GetComponents<IEndDragHandler>())
+            handler.OnEndDrag(pointer);
     }
 
     public static void Set(string _name, string _value)
@@ -153,6 +178,65 @@ public static class Host
         Selectable selectable = go.GetComponent<Selectable>();
         if (selectable != null)
             parts.Add(selectable.interactable ? "interactable" : "not interactable");
+        return _name + ": " + string.Join(", ", parts);
+    }
+
+    static string Number(float _value)
+    {
+        return _value.ToString("0.##", CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// What the inspector would show: place (a UI object's anchored position), rotation, scale, order
+    /// among its siblings, its components (switched-off ones marked), sound, colour, group alpha,
+    /// slider fill and 3D label text.
+    /// </summary>
+    public static string Inspect(string _name)
+    {
+        GameObject go = PlayerLoop.FindObject(_name);
+        if (go == null)
+            return "no object " + _name;
+        Transform t = go.transform;
+        RectTransform rect = t as RectTransform;
+        var parts = new List<string>
+        {
+            go.activeInHierarchy ? "active" : "inactive",
+            "at " + (rect != null ? rect.anchoredPosition.ToString() : t.position.ToString()),
+            "rotation " + t.eulerAngles,
+            "scale " + Number(t.localScale.x)
+        };
+        if (t.parent != null)
+            parts.Add("child " + (t.GetSiblingIndex() + 1) + " of " + t.parent.childCount);
+        var components = new List<string>();
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            if (c is Transform)
+                continue;
+            bool off = c is Behaviour b ? !b.enabled : c is Collider col ? !col.enabled : c is Renderer r && !r.enabled;
+            components.Add(c.GetType().Name + (off ? " off" : ""));
+        }
+        parts.Add(components.Count == 0 ? "no components" : "components " + string.Join(" ", components));
+        AudioSource audio = go.GetComponent<AudioSource>();
+        if (audio != null)
+        {
+            if (audio.clip != null)
+                parts.Add("sound " + audio.clip.name + (audio.isPlaying ? " playing" : ""));
+            if (audio.oneShotClip != null)
+                parts.Add("one-shot " + audio.oneShotClip.name);
+            parts.Add("volume " + Number(audio.volume));
+        }
+        Graphic graphic = go.GetComponent<Graphic>();
+        if (graphic != null)
+            parts.Add("color " + graphic.color);
+        CanvasGroup group = go.GetComponent<CanvasGroup>();
+        if (group != null)
+            parts.Add("group alpha " + Number(group.alpha));
+        Slider slider = go.GetComponent<Slider>();
+        if (slider != null && slider.fillRect != null)
+            parts.Add("fill " + Number(slider.fillRect.anchorMax.x));
+        TextMesh label = go.GetComponent<TextMesh>();
+        if (label != null)
+            parts.Add("text \"" + label.text + "\"");
         return _name + ": " + string.Join(", ", parts);
     }
 }

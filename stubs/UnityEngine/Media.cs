@@ -105,7 +105,9 @@ public class AudioSource : Behaviour
     public void Play() => isPlaying = clip is not null;
     public void Stop() { isPlaying = false; time = 0; }
     public void Pause() => isPlaying = false;
-    public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+    // A recorder for hosts (not in Unity): the clip of the last PlayOneShot.
+    [field: NonSerialized] public AudioClip oneShotClip { get; private set; }
+    public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => oneShotClip = clip;
     void OnEnable() { if (playOnAwake) Play(); }
     void OnDisable() => isPlaying = false;
 }
