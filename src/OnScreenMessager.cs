@@ -68,10 +68,20 @@ public class OnScreenMessager : MonoBehaviour
         Show(messager ? messager.popupText : null, "Popup", _msg, _color);
     }
 
+    /// <summary>
+    /// A HUD label that carries a FlyMessage shows the message flying (its start animation).
+    /// </summary>
     public static void FromHudMesssage(string _msg, Color _color)
     {
         var messager = instance;
-        Show(messager ? messager.hudText : null, "Hud", _msg, _color);
+        FlyMessage fly = messager && messager.hudText ? messager.hudText.GetComponent<FlyMessage>() : null;
+        if (fly == null)
+        {
+            Show(messager ? messager.hudText : null, "Hud", _msg, _color);
+            return;
+        }
+        Debug.Log("Hud: " + _msg);
+        fly.StartShow(_msg, _color);
     }
 
     public static void StaticMessage(string _msg, Color _color)
