@@ -7,7 +7,6 @@ using UnityEngine;
 
 		public void Start()
 		{
-			Destroy(this);
 		}
 
 		private void OnDisable()
