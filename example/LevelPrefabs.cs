@@ -38,6 +38,7 @@ public static class LevelPrefabs
         PlayerLoop.RegisterResource("Prefabs/Character/ally", Npc(PlayerLoop.CreateAsset("ally"), Fraction.Friendly));
         foreach (string sound in new[] { "audio/weapons/deploy1", "audio/weapons/throwweapon_shot", "Audio/footsteps/footstep1", "Audio/footsteps/footstep2", "audio/gui/click" })
             Sound(sound);
+        LevelHelpersPrefabs.Register();
     }
 
     static void Sound(string _path)
