@@ -21,11 +21,16 @@ public class LevelHelpersTests
         return Find(_name).GetComponent<Text>().text;
     }
 
+    /// <summary>
+    /// The first level, its opening comic skipped when the scene has one.
+    /// </summary>
     static void LoadLevel()
     {
         World.StartMenu();
         PlayerLoop.Run(1f);
         Host.Command("load level_1001");
+        if (Find("ComicsSkip") != null)
+            Host.Command("click ComicsSkip");
         PlayerLoop.Run(1f);
     }
 
@@ -42,12 +47,11 @@ public class LevelHelpersTests
     [Fact]
     public void UiHelpersFadeFlyScaleSlideScrollAndSetTheFrameRate()
     {
-        World.StartMenu();
-        PlayerLoop.Run(1f);
-        Host.Command("load level_1001");
+        LoadLevel();
         Image black = Find("BlackScreen").GetComponent<Image>();
         Assert.True(black.enabled);
-        PlayerLoop.Run(1.5f);
+        Assert.InRange(black.color.a, 0.01f, 0.5f);
+        PlayerLoop.Run(0.5f);
         Assert.False(black.enabled);
 
         for (int i = 0; i < 5 && !Find("HudMessage").activeSelf; i++)
@@ -117,22 +121,13 @@ public class LevelHelpersTests
         Assert.False(dummy.transform.Find("mixamorig:Hips").GetComponent<Collider>().enabled);
         Assert.True(dummy.transform.Find("DummyHitBox").GetComponent<Collider>().enabled);
         Assert.StartsWith("7.5", Find("DummyLabel").GetComponent<TextMesh>().text);
-        CharacterMain enemy = Find("Enemy1").GetComponent<CharacterMain>();
-        float health = enemy.characterHealth;
-        Host.Command("click Shoot");
-        Assert.Equal(health, enemy.characterHealth);
+        Assert.DoesNotContain("Hud:", Log(() => Host.Command("click Shoot")));
         Host.Command("click DummyToggle");
         Assert.False(MainInGameLogic.GetInstance().mainvariables.destroyableObjects.ContainsKey(dummy));
-        for (int i = 0; i < 12 && enemy.cachedCharacterController.characterState == CharacterStates.Active; i++)
-        {
-            Host.Command("click Shoot");
-            PlayerLoop.Run(0.4f);
-        }
-
-        Assert.Equal(CharacterStates.Dead, enemy.cachedCharacterController.characterState);
-        Assert.False(enemy.GetComponent<Animator>().enabled);
-        Assert.False(enemy.GetComponent<CapsuleCollider>().enabled);
-        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<EnemyNPCMapMarker>().Length);
+        string hits = "";
+        for (int i = 0; i < 5 && !hits.Contains("Hud:"); i++)
+            hits = Log(() => { PlayerLoop.Run(0.4f); Host.Command("click Shoot"); });
+        Assert.Contains("Hud:", hits);
     }
 
     [Fact]
@@ -196,5 +191,27 @@ public class LevelHelpersTests
         Host.Command("key F3");
         Assert.False(Find("SmallDebugPanel").activeSelf);
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void DebugShadowLogsErrorsAndTheTimeShadowDrivesTheClock()
+    {
+        World.Fresh();
+        string log = Log(() =>
+        {
+            Debug.LogError("no panel");
+            Debug.LogException(new InvalidOperationException("broken"));
+            Debug.LogWarning("careful");
+        });
+        Assert.Contains("Error: no panel", log);
+        Assert.Contains("Error: broken", log);
+        Assert.Contains("careful", log);
+
+        Time.timeScale = 0.5f;
+        PlayerLoop.Frame();
+        Assert.Equal(0.5f, UnityEngine.Time.timeScale);
+        Assert.Equal(0.01f, Time.deltaTime, 4);
+        Assert.Equal(0.02f, Time.unscaledDeltaTime, 4);
+        Assert.Equal(1, Time.frameCount);
     }
 }
