@@ -14,7 +14,6 @@ using UnityEngine.SceneManagement;
 
 		void Start ()
 		{
-			Destroy(this);
 		}
 
 		void Update()

@@ -178,6 +178,11 @@ public class LevelHelpersTests
         Assert.Contains("size 1", log);
         Assert.Contains("Ground", log);
 
+        CharacterMain playerMain = Find("Player").GetComponent<CharacterMain>();
+        Host.Command("key F1");
+        Assert.True(playerMain.characterHealth < playerMain.maxCharacterHealth);
+        Assert.Contains("Info: ", Log(() => Host.Command("key F4")));
+
         // The first level's tutorial brings the player's AutoFire; the panel finds it on the player.
         GameObject player = Find("Player");
         AutoFire autoFire = player.GetComponent<AutoFire>() ?? player.AddComponent<AutoFire>();
