@@ -128,7 +128,7 @@ public static class Host
     }
 
     /// <summary>
-    /// The object's state: active, text, value, toggle state, interactable.
+    /// The object's state: active, text, value, toggle state, interactable; a scene object's position.
     /// </summary>
     public static string Show(string _name)
     {
@@ -153,6 +153,8 @@ public static class Host
         Selectable selectable = go.GetComponent<Selectable>();
         if (selectable != null)
             parts.Add(selectable.interactable ? "interactable" : "not interactable");
+        if (!(go.transform is RectTransform))
+            parts.Add("at " + go.transform.position);
         return _name + ": " + string.Join(", ", parts);
     }
 }

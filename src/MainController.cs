@@ -29,6 +29,7 @@ public class MainController : MonoBehaviour
 
     BaseController[] controllers;
     PlayerCharacterController playerController;
+    float cameraPadYaw;
 
     void Awake()
     {
@@ -124,6 +125,15 @@ public class MainController : MonoBehaviour
     public void CameraControllerChange(Vector2 _value)
     {
         playerCamera.Rotate(_value);
+    }
+
+    /// <summary>
+    /// A drag across the camera pad: the view turns by the drag (the pad's value in degrees).
+    /// </summary>
+    public void CameraPadChange(float _yaw)
+    {
+        CameraControllerChange(new Vector2((_yaw - cameraPadYaw) / playerCamera.RotateSpeed, 0f));
+        cameraPadYaw = _yaw;
     }
 
     /// <summary>

@@ -113,6 +113,9 @@ public static class LevelScene
         JoysticController stick = joystick.AddComponent<JoysticController>();
         stick.controllerType = MainController.ControllerType.JoysticPosition;
         stick.body = UI("JoystickBody", joystick.transform);
+        stick.axisX = Slide("JoystickX", joystick.transform, -1f, 1f, stick.OnAxisChange);
+        stick.axisY = Slide("JoystickY", joystick.transform, -1f, 1f, stick.OnAxisChange);
+        Slide("CameraPad", controls.transform, -180f, 180f, controls.GetComponent<MainController>().CameraPadChange);
         Control<BaseController>("PaintGraffity", controls.transform, MainController.ControllerType.PaintGraffity).gameObject.AddComponent<Animation>().enabled = false;
 
         UI("AimMarker", main.transform).AddComponent<AimMarker>();
