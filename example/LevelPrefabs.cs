@@ -36,6 +36,7 @@ public static class LevelPrefabs
         PlayerLoop.RegisterResource("gui/panels/bossinfopanel", BossPanel());
         PlayerLoop.RegisterResource("Prefabs/Character/enemy", Npc(PlayerLoop.CreateAsset("enemy"), Fraction.Foe));
         PlayerLoop.RegisterResource("Prefabs/Character/ally", Npc(PlayerLoop.CreateAsset("ally"), Fraction.Friendly));
+        LevelCombatPrefabs.Register();
         foreach (string sound in new[] { "audio/weapons/deploy1", "audio/weapons/throwweapon_shot", "Audio/footsteps/footstep1", "Audio/footsteps/footstep2", "audio/gui/click" })
             Sound(sound);
     }

@@ -46,6 +46,7 @@ public class DeadModelPanel : MonoBehaviour
 		mainInGameCanvas = MainProcessLogic.GetMainInGameCanvas ();
 		progressPercent = MainInGameLogic.GetInstance ().mainvariables.progressPercent;
 		string txt = progressPercent + "% " + Localization.value ("завершено.\nНе сдавайся сейчас.", "");
+		Extensions.SearchHierarchyForChild (transform, "ProgressText", false).GetComponent<Text> ().text = txt;
 		GameData gd = MainProcessLogic.instance.postBox.gameData;
 		Time.timeScale = 0;
 		playerCharacterMain = MainController.instance.GetPlayer().GetComponent<CharacterMain>();
