@@ -1,15 +1,32 @@
+using System.Collections.Generic;
 using UnityEngine;
 using static SceneKit;
 
 /// <summary>
-/// The prefabs of the combat jobs that the scripts load by path: the death panels.
+/// The prefabs of the combat jobs that the scripts load by path: the death panels, the wave bots
+/// that ScenarioManagerSaved loads by name, and a gang member for AllySpawner.
 /// </summary>
 public static class LevelCombatPrefabs
 {
+    /// <summary>
+    /// The wave bot (also loaded by name) and the gang member: a friendly bot that dies, where a
+    /// companion only falls unconscious.
+    /// </summary>
+    public static GameObject grunt, gangster;
+
     public static void Register()
     {
+        grunt = LevelPrefabs.Npc(PlayerLoop.CreateAsset("Grunt"), Fraction.Foe);
+        grunt.GetComponent<CharacterMain>().InitialCharacterHealth = 60f;
+        grunt.GetComponent<MobAI>().missionsTypeWeight = new List<AIMissionManager.MissionsTypeWeight>
+        {
+            new AIMissionManager.MissionsTypeWeight { missionType = AIMissionsType.TargetShoot, weight = 2f },
+            new AIMissionManager.MissionsTypeWeight { missionType = AIMissionsType.SearchForHide, weight = 1f }
+        };
+        gangster = LevelPrefabs.Npc(PlayerLoop.CreateAsset("Gangster"), Fraction.Friendly, false);
         PlayerLoop.RegisterResource("gui/panels/deadmodelpanel", DeadPanel());
         PlayerLoop.RegisterResource("gui/panels/donotsurrenderpanel", DoNotSurrender());
+        PlayerLoop.RegisterResource("Prefabs/Character/grunt", grunt);
     }
 
     /// <summary>

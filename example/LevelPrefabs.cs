@@ -77,6 +77,7 @@ public static class LevelPrefabs
     static GameObject Loot(string _weaponName)
     {
         GameObject loot = PlayerLoop.CreateAsset(_weaponName == "" ? "money" : _weaponName + "_loot");
+        loot.layer = LayerMask.NameToLayer("Ignore Raycast");
         SphereCollider area = loot.AddComponent<SphereCollider>();
         area.isTrigger = true;
         area.radius = 1f;
@@ -147,12 +148,12 @@ public static class LevelPrefabs
     }
 
     /// <summary>
-    /// An enemy (Foe) or an ally (Friendly, a companion): gun, AI with its navigation anchor, move
-    /// target (Cone) and view.
+    /// An enemy (Foe) or an ally (Friendly, a companion unless _companion is false): gun, AI with its
+    /// navigation anchor, move target (Cone) and view.
     /// </summary>
-    public static GameObject Npc(GameObject _root, Fraction _fraction)
+    public static GameObject Npc(GameObject _root, Fraction _fraction, bool _companion = true)
     {
-        bool ally = _fraction == Fraction.Friendly;
+        bool ally = _fraction == Fraction.Friendly && _companion;
         CharacterMain character = Body(_root, ally ? CharacterType.Companion : CharacterType.Mob, _fraction);
         character.accuracy = 0.6f;
         character.expForKill = 100;

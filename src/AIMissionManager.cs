@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ThirdPersonCover;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +8,9 @@ using UnityEngine;
 /// character of a hostile fraction as the aim target and chooses: with no target, follow the
 /// defend/follow target when too far from it or stay (Idle); a target out of fire range or out of
 /// sight is approached (MoveToTarget); one in range and in sight gets a mission drawn by the bot's
-/// weights (TargetShoot when it has none).
+/// weights (TargetShoot when it has none). SearchForHide sends the bot to the nearest cover within
+/// its hiding radius that it has not just left (HideZoneLastTimeVerifier), while the target stays in
+/// range; standing in it, the bot takes cover and aims from it (AimFromHide) until the next choice.
 /// </summary>
 public class AIMissionManager
 {
@@ -23,6 +26,9 @@ public class AIMissionManager
     readonly GameObject owner;
     readonly MobAI mob;
     readonly CharacterMain character;
+    readonly RootCharacterController controller;
+    readonly HideZoneLastTimeVerifier hideZones = new HideZoneLastTimeVerifier();
+    Cover hide;
     float nextChoiceTime;
 
     public AIMissionManager(GameObject _owner)
@@ -30,10 +36,21 @@ public class AIMissionManager
         owner = _owner;
         mob = _owner.GetComponent<MobAI>();
         character = _owner.GetComponent<CharacterMain>();
+        controller = _owner.GetComponent<RootCharacterController>();
     }
 
     public void OneFrameOperation()
     {
+        Cover cover = controller.characterMotor.GetCoverState().Main;
+        hideZones.Update(cover == null ? null : cover.gameObject);
+        if (hide != null && cover == null && hide.Contains(owner.transform.position))
+        {
+            controller.Hide();
+            hide = null;
+            missions.Clear();
+            missions.Add(new AIMissionItem(AIMissionsType.AimFromHide, mob.aimTarget));
+            mob.SetNewMoveTargetPosition(owner.transform.position);
+        }
         if (Time.time < nextChoiceTime)
             return;
         nextChoiceTime = Time.time + UnityEngine.Random.Range(0.5f, 0.8f);
@@ -51,17 +68,26 @@ public class AIMissionManager
         mob.aimTarget = target;
         Transform follow = mob.globalDefendOrFollowTarget;
         AIMissionItem mission;
-        if (target == null)
+        if (target == null || owner.Distance(target.gameObject) > mob.FireDistance || (hide == null && !mob.DoICanToSeeTheTarget()))
         {
-            if (follow != null && owner.Distance(follow.gameObject) > mob.maxDistanceFromDefendTarget)
+            hide = null;
+            if (target != null)
+                mission = new AIMissionItem(AIMissionsType.MoveToTarget, target);
+            else if (follow != null && owner.Distance(follow.gameObject) > mob.maxDistanceFromDefendTarget)
                 mission = new AIMissionItem(AIMissionsType.MoveToTarget, follow);
             else
                 mission = new AIMissionItem(AIMissionsType.Idle, null);
         }
-        else if (owner.Distance(target.gameObject) > mob.FireDistance || !mob.DoICanToSeeTheTarget())
-            mission = new AIMissionItem(AIMissionsType.MoveToTarget, target);
         else
-            mission = new AIMissionItem(DrawMissionType(), target);
+        {
+            AIMissionsType type = hide != null ? AIMissionsType.SearchForHide : DrawMissionType();
+            if (type == AIMissionsType.SearchForHide && hide == null)
+                hide = FindHide();
+            if (hide != null)
+                mission = new AIMissionItem(AIMissionsType.MoveToTarget, hide.transform);
+            else
+                mission = new AIMissionItem(type == AIMissionsType.SearchForHide ? AIMissionsType.TargetShoot : type, target);
+        }
 
         missions.Clear();
         missions.Add(mission);
@@ -84,6 +110,21 @@ public class AIMissionManager
             draw -= weight.weight;
         }
         return AIMissionsType.TargetShoot;
+    }
+
+    /// <summary>
+    /// The nearest cover within the hiding radius, and within fire distance of the target, that the
+    /// bot may use; null when there is none.
+    /// </summary>
+    Cover FindHide()
+    {
+        Cover nearest = null;
+        foreach (Cover cover in UnityEngine.Object.FindObjectsOfType<Cover>())
+            if (owner.Distance(cover.gameObject) < mob.HidingPlacesRadius && cover.gameObject.Distance(mob.aimTarget.gameObject) < mob.FireDistance
+                && hideZones.CanToUseThisZone(cover.gameObject) && !cover.Contains(owner.transform.position)
+                && (nearest == null || owner.Distance(cover.gameObject) < owner.Distance(nearest.gameObject)))
+                nearest = cover;
+        return nearest;
     }
 
     /// <summary>

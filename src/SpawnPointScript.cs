@@ -26,13 +26,13 @@ public class SpawnPointScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Whether the player's camera sees this point: within its horizontal field of view and with
-    /// nothing solid between.
+    /// Whether the player's camera sees this point (a bot's body, 1 m above it): within its
+    /// horizontal field of view and with nothing solid between.
     /// </summary>
     public bool IsThisPointInFov(RootCharacterController _player)
     {
         Camera camera = MainController.instance.GetPlayerCamera_camera();
-        Vector3 toPoint = transform.position - camera.transform.position;
+        Vector3 toPoint = transform.position + Vector3.up - camera.transform.position;
         float halfFov = (float)Math.Atan(Math.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad) * Screen.width / Screen.height) * Mathf.Rad2Deg;
         if (Vector3.Angle(camera.transform.forward, toPoint) > halfFov)
             return false;

@@ -61,6 +61,173 @@ public class LevelCombatTests
         Character("Player").GetDamage(10000f, Character("Enemy1").currentWeapon.gameObject);
     }
 
+    [Fact]
+    public void WeaponsChangeReloadAimThrowAndLootArePickedUp()
+    {
+        CharacterMain player = Load("level_1002", data =>
+        {
+            data.weapons["ak47"].isBought = true;
+            data.weapons["ak47"].ammo = 75;
+            data.selectedWeapons.Add("ak47");
+            data.selectedWeapons.Add("gun");
+            data.inPackGrenades = 2;
+        });
+        Assert.Equal("ak47", player.currentWeapon.weaponName);
+
+        Host.Command("click ChangeWeapon");
+        Assert.Equal("gun", player.currentWeapon.weaponName);
+        Assert.Equal("mixamorig:RightHand", player.currentWeapon.transform.parent.name);
+        Assert.Equal("Reload: active, text \"12 / 48\", interactable", Host.Show("Reload"));
+        Assert.Equal("gun", Find("WeaponIcon").GetComponent<Image>().sprite.name);
+        Host.Command("click Shoot");
+        Assert.Equal("Reload: active, text \"11 / 48\", interactable", Host.Show("Reload"));
+        Host.Command("click Reload");
+        Assert.Equal("Reload: active, text \"12 / 47\", interactable", Host.Show("Reload"));
+        Host.Command("click ChangeWeapon");
+        Assert.Equal("ak47", player.currentWeapon.weaponName);
+        Assert.Equal("Reload: active, text \"30 / 45\", interactable", Host.Show("Reload"));
+
+        Host.Command("click Aim");
+        Assert.True(Find("AimHighlight").activeSelf);
+        Assert.False(Find("Joystick").activeSelf);
+        Host.Command("click Aim");
+        Assert.False(Find("AimHighlight").activeSelf);
+        Assert.True(Find("Joystick").activeSelf);
+
+        CharacterMain enemy = Character("Enemy1");
+        enemy.moneyDropRate = 1f;
+        enemy.weaponDropRAte = 1f;
+        PlayerLoop.Run(1f);
+        Host.Command("click Throw");
+        Assert.Equal("Throw: active, text \"1\", interactable", Host.Show("Throw"));
+        PlayerLoop.Run(2f);
+        Assert.False(Active(enemy));
+
+        int money = MainInGameLogic.GetInstance().cachedGameData.softMoneyAmount;
+        Host.Set("JoystickY", "1");
+        while (player.transform.position.z < enemy.transform.position.z)
+            PlayerLoop.Frame();
+        Host.Set("JoystickY", "0");
+        PlayerLoop.Run(0.1f);
+        Assert.True(MainInGameLogic.GetInstance().cachedGameData.softMoneyAmount > money);
+        Assert.Equal(59, player.characterWeaponsSet.GetWeaponResource("gun").allHavingrounds);
+        Assert.Empty(Object.FindObjectsOfType<LootItem>());
+    }
+
+    [Fact]
+    public void BotsApproachLookAtAndShootTheirTargetAndTakeCover()
+    {
+        CharacterMain player = Load("level_1002");
+        MobAI near = Find("Enemy1").GetComponent<MobAI>();
+        MobAI far = Find("Enemy4").GetComponent<MobAI>();
+        Assert.Equal(player.transform, near.aimTarget);
+        Assert.Equal(AIMissionsType.TargetShoot, near.GetCurrentMission().GetMissionType());
+        Assert.Equal(AIMissionsType.MoveToTarget, far.GetCurrentMission().GetMissionType());
+        float farStart = far.transform.position.z;
+
+        for (int i = 0; i < 250 && player.characterHealth == player.maxCharacterHealth; i++)
+            PlayerLoop.Frame();
+        Assert.True(player.characterHealth < player.maxCharacterHealth);
+        Assert.True(far.transform.position.z < farStart - 3f);
+        Vector3 toPlayer = player.transform.position - near.transform.position;
+        Assert.True(Vector3.Angle(near.GetComponentInChildren<BotViewController>(true).transform.forward, new Vector3(toPlayer.x, 0f, toPlayer.z)) < 10f);
+        Assert.True((near.navigationAnchor.transform.position - near.transform.position).magnitude < 3.5f);
+
+        MobAI walking = Bots("Grunt(Clone)")[0].GetComponent<MobAI>();
+        Assert.Equal(AIMissionsType.MoveToTarget, walking.GetCurrentMission().GetMissionType());
+        walking.navigationAnchor.transform.position += new Vector3(20f, 0f, 0f);
+        PlayerLoop.Run(2.1f);
+        Assert.True((walking.navigationAnchor.transform.position - walking.transform.position).magnitude < 3.5f);
+
+        near.missionsTypeWeight.Add(new AIMissionManager.MissionsTypeWeight { missionType = AIMissionsType.SearchForHide });
+        for (int i = 0; i < 300 && near.GetCurrentMission().GetMissionType() != AIMissionsType.AimFromHide; i++)
+            PlayerLoop.Frame();
+        Assert.Equal(AIMissionsType.AimFromHide, near.GetCurrentMission().GetMissionType());
+        Assert.Equal("WaveCover", near.GetComponent<CharacterMotor>().GetCoverState().Main.name);
+    }
+
+    /// <summary>
+    /// Runs frames until a bot of that name is born, and gives it.
+    /// </summary>
+    static CharacterMain NextBot(string _name)
+    {
+        CharacterMain[] known = Bots(_name);
+        for (int i = 0; i < 1000; i++)
+        {
+            PlayerLoop.Frame();
+            CharacterMain born = Bots(_name).Except(known).FirstOrDefault();
+            if (born != null)
+                return born;
+        }
+        return null;
+    }
+
+    [Fact]
+    public void WavesSpawnAtTheirPointsInTurnEndWithTheirBotsAndATriggerAddsAWave()
+    {
+        Load("level_1002");
+        CharacterMain first = NextBot("Grunt(Clone)");
+        Assert.Equal(Find("WavePoint1").transform.position, first.transform.position);
+        CharacterMain second = NextBot("Grunt(Clone)");
+        Assert.Equal(Find("WavePoint2").transform.position, second.transform.position);
+        Kill(first);
+        PlayerLoop.Run(4f);
+        Assert.Equal(2, Bots("Grunt(Clone)").Length);
+
+        Host.Set("JoystickY", "1");
+        PlayerLoop.Run(0.5f);
+        Host.Set("JoystickY", "0");
+        CharacterMain ambush = NextBot("Grunt(Clone)");
+        Assert.Equal(Find("WavePoint1").transform.position, ambush.transform.position);
+
+        Kill(second);
+        CharacterMain unseen = NextBot("Grunt(Clone)");
+        Assert.Equal(Find("WavePoint4").transform.position, unseen.transform.position);
+        Assert.True(Find("AmbushTrigger").activeSelf);
+        PlayerLoop.Run(0.5f);
+        Kill(unseen);
+        PlayerLoop.Run(1.2f);
+        Assert.False(Find("AmbushTrigger").activeSelf);
+    }
+
+    [Fact]
+    public void TheGangFollowsThePlayerLosesItsDeadAndTheCompanionRevives()
+    {
+        CharacterMain player = Load("level_1002", data => { data.gangSelected = 3; data.gangAmmount = 3; });
+        CharacterMain[] gang = Bots("Gangster(Clone)");
+        Assert.Equal(3, gang.Length);
+        Assert.True(Vector3.Distance(Find("AllyPoint3").transform.position, gang[2].transform.position) < 1f);
+        Assert.All(gang, ally => Assert.Equal(player.transform, ally.GetComponent<MobAI>().globalDefendOrFollowTarget));
+
+        gang[0].GetDamage(1000f, Character("Enemy1").currentWeapon.gameObject);
+        GameData data = MainInGameLogic.GetInstance().cachedGameData;
+        Assert.Equal(2, data.gangSelected);
+        Assert.Equal(2, data.gangAmmount);
+
+        CharacterMain companion = Character("Companion");
+        companion.GetDamage(1000f, Character("Enemy1").currentWeapon.gameObject);
+        Assert.Equal(CharacterStates.Inactive, companion.cachedCharacterController.characterState);
+        Assert.Equal("Союзник ранен", Find("PopupMessage").GetComponent<Text>().text);
+        PlayerLoop.Run(15f);
+        Assert.False(Active(companion));
+        PlayerLoop.Run(2f);
+        Assert.True(Active(companion));
+        Assert.Equal(companion.maxCharacterHealth, companion.characterHealth);
+    }
+
+    [Fact]
+    public void TheGangIsSixAtMostAndItsCountDropsWithEachDeath()
+    {
+        Load("level_1002", data => { data.gangSelected = 9; data.gangAmmount = 2; });
+        CharacterMain[] gang = Bots("Gangster(Clone)");
+        Assert.Equal(6, gang.Length);
+        foreach (CharacterMain ally in gang)
+            ally.GetDamage(1000f, Character("Enemy1").currentWeapon.gameObject);
+        GameData data = MainInGameLogic.GetInstance().cachedGameData;
+        Assert.Equal(3, data.gangSelected);
+        Assert.Equal(0, data.gangAmmount);
+    }
+
     static string Text(string _name)
     {
         return Find(_name).GetComponentInChildren<Text>(true).text;
@@ -127,5 +294,66 @@ public class LevelCombatTests
         PlayerLoop.Run(1f);
         Assert.Equal(0, MainInGameLogic.GetInstance().reviveUsedCount);
         Assert.True(Active(Character("Player")));
+    }
+
+    [Fact]
+    public void BotsFollowTheirTargetKeepTheirDistanceAndUseACoverAgainOnlyLater()
+    {
+        CharacterMain player = Load("level_1002");
+        MobAI companion = Find("Companion").GetComponent<MobAI>();
+        companion.senseDistance = 1f;
+        companion.GetComponent<CharacterMain>().accuracy = 0f;
+        PlayerLoop.Run(1f);
+        Assert.Null(companion.aimTarget);
+        Assert.Equal(AIMissionsType.MoveToTarget, companion.GetCurrentMission().GetMissionType());
+        Assert.Equal(player.transform, companion.GetCurrentMission().target);
+
+        MobAI bot = Find("Enemy1").GetComponent<MobAI>();
+        bot.missionsTypeWeight.Add(new AIMissionManager.MissionsTypeWeight { missionType = AIMissionsType.AimFromHide });
+        PlayerLoop.Run(1f);
+        Assert.Equal(AIMissionsType.AimFromHide, bot.GetCurrentMission().GetMissionType());
+        Assert.False(bot.GetComponent<CharacterMotor>().IsInCover);
+
+        bot.missionsTypeWeight[0].missionType = AIMissionsType.SearchForHide;
+        for (int i = 0; i < 300 && !bot.GetComponent<CharacterMotor>().IsInCover; i++)
+            PlayerLoop.Frame();
+        PlayerLoop.Run(0.1f);
+        Assert.True(bot.GetComponent<CharacterMotor>().IsInCover);
+        bot.transform.position = new Vector3(0f, 0f, 10f);
+        System.Func<bool> toCover = () => bot.GetCurrentMission() != null && bot.GetCurrentMission().target != null && bot.GetCurrentMission().target.name == "WaveCover";
+        for (int i = 0; i < 220; i++, PlayerLoop.Frame())
+            Assert.False(toCover());
+        for (int i = 0; i < 500 && !toCover(); i++)
+            PlayerLoop.Frame();
+        Assert.True(toCover());
+
+        Assert.Equal(AIMissionsType.Idle, companion.GetCurrentMission().GetMissionType());
+        Assert.InRange(Vector3.Distance(companion.transform.position, player.transform.position), 3f, 6f);
+    }
+
+    [Fact]
+    public void TheKillTargetCountsAlwaysWavesAtOnceWhenBornedBotsAtBirthAndNeverNone()
+    {
+        Load("level_1002");
+        ScenarioManager waves = Find("Waves").GetComponent<ScenarioManager>();
+        Assert.Equal(3, waves.GetBotsCount(Fraction.Foe));
+        Assert.Equal(0, waves.GetBotsCount(Fraction.Friendly));
+        waves.countMobsForEndOfGame = ScenarioManager.CountCondition.Never;
+        Assert.Equal(0, waves.GetBotsCount(Fraction.Foe));
+        Assert.Equal(0, Find("Ambush").GetComponent<ScenarioManager>().GetBotsCount(Fraction.Foe));
+        CharacterMain[] wave = { NextBot("Grunt(Clone)"), NextBot("Grunt(Clone)") };
+
+        Host.Set("JoystickY", "1");
+        PlayerLoop.Run(0.5f);
+        Host.Set("JoystickY", "0");
+        CharacterMain ambush = NextBot("Grunt(Clone)");
+        PlayerLoop.Run(0.5f);
+        foreach (string enemy in new[] { "Enemy1", "Enemy2", "Enemy3", "Enemy4" })
+            Kill(Character(enemy));
+        Kill(ambush);
+        Assert.Equal(60, MainInGameLogic.GetInstance().mainvariables.progressPercent);
+        Kill(wave[0]);
+        Kill(wave[1]);
+        Assert.Equal(MainInGameLogic.GameState.running, MainInGameLogic.GetInstance().gameState);
     }
 }

@@ -43,6 +43,7 @@ public static class LevelScene
         GameObject damageHud = Obj("DamageHUD");
         damageHud.AddComponent<bl_IndicatorManager>();
         damageHud.AddComponent<bl_HudDamageManager>();
+        LevelCombat.Build(_mission);
     }
 
     /// <summary>

@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using ThirdPersonCover;
+using UnityEngine;
+using static SceneKit;
+
+/// <summary>
+/// The combat content of the level scenes. level_1002: the waves of ScenarioManager (Waves, Ambush
+/// with AmbushTrigger), the ally spawner (AllySpawner, points AllyPoint1..6) and a companion
+/// (Companion).
+/// </summary>
+public static class LevelCombat
+{
+    public static void Build(int _mission)
+    {
+        Transform player = GameObject.FindGameObjectWithTag("Player").transform;
+        if (_mission == 2)
+        {
+            Waves();
+            Allies(player);
+        }
+    }
+
+    static GameObject Point(string _name, float _x, float _z)
+    {
+        GameObject point = Obj(_name);
+        point.transform.position = new Vector3(_x, 0f, _z);
+        point.AddComponent<SpawnPointScript>();
+        return point;
+    }
+
+    static void Zone(GameObject _go, float _z, float _width = 6f)
+    {
+        _go.transform.position = new Vector3(0f, 0f, _z);
+        _go.layer = LayerMask.NameToLayer("Ignore Raycast");
+        BoxCollider zone = _go.AddComponent<BoxCollider>();
+        zone.isTrigger = true;
+        zone.center = Vector3.up;
+        zone.size = new Vector3(_width, 2f, 2f);
+    }
+
+    static ScenarioManager.Wave Wave(bool _inOrder, int _count, params GameObject[] _points)
+    {
+        return new ScenarioManager.Wave
+        {
+            SpawnPointsInOrder = _inOrder,
+            onStartWaveAction = new ScenarioManager.ScenarioEvent(),
+            spawnPoints = new List<GameObject>(_points),
+            BotsType = LevelCombatPrefabs.grunt,
+            pauseBeforeStartWave = 1f,
+            pauseAfterWave = 2f,
+            delayBetweenSpawns = 0.5f,
+            botsCount = _count
+        };
+    }
+
+    /// <summary>
+    /// Waves: two waves counted in the kill target from the start, two bots at the points ahead in
+    /// turn, then one at a random point out of the player's view (behind, never WavePoint3 that the
+    /// player sees). Ambush: its wave comes from AmbushTrigger, 3 m ahead, and counts as it is born;
+    /// the trigger closes when the waves are over.
+    /// </summary>
+    static void Waves()
+    {
+        GameObject ahead = Point("WavePoint1", 0f, 30f);
+        GameObject farther = Point("WavePoint2", 0f, 36f);
+        GameObject right = Point("WavePoint3", 6f, 20f);
+        GameObject behind = Point("WavePoint4", 0f, -25f);
+
+        GameObject cover = Obj("WaveCover");
+        Zone(cover, 13f, 2f);
+        cover.AddComponent<Cover>();
+
+        ScenarioManager waves = Manager("Waves", ScenarioManager.CountCondition.Always);
+        waves.Waves.Add(Wave(true, 2, ahead, farther));
+        waves.Waves.Add(Wave(false, 1, right, behind));
+
+        ScenarioManager ambush = Manager("Ambush", ScenarioManager.CountCondition.WhenBorned);
+        GameObject trigger = Obj("AmbushTrigger");
+        Zone(trigger, 3f);
+        NewWaveEventTrigger addWave = trigger.AddComponent<NewWaveEventTrigger>();
+        addWave.wave = Wave(true, 1, ahead);
+        addWave.onActivation.AddPersistentListener(ambush.AddWave);
+        waves.endWavesEvent.AddPersistentListener(_manager => trigger.SetActive(false));
+    }
+
+    static ScenarioManager Manager(string _name, ScenarioManager.CountCondition _count)
+    {
+        ScenarioManager manager = Add<ScenarioManager>(_name);
+        manager.countMobsForEndOfGame = _count;
+        manager.Waves = new List<ScenarioManager.Wave>();
+        manager.endWavesEvent = new ScenarioManager.ScenarioEvent();
+        return manager;
+    }
+
+    /// <summary>
+    /// The gang (as many as the saved data holds, up to 6) at the points behind the player, and a
+    /// companion at its right; all follow the player.
+    /// </summary>
+    static void Allies(Transform _player)
+    {
+        AllySpawner spawner = Add<AllySpawner>("AllySpawner");
+        spawner.alliesPrefabs = new[] { LevelCombatPrefabs.gangster };
+        for (int i = 0; i < 6; i++)
+        {
+            GameObject point = Obj("AllyPoint" + (i + 1), spawner.transform);
+            point.transform.position = new Vector3((i % 2 == 0 ? -2f : 2f) * (1 + i / 2), 0f, -2f - i / 2);
+        }
+
+        GameObject companion = LevelPrefabs.Npc(Obj("Companion"), Fraction.Friendly);
+        companion.transform.position = new Vector3(-3f, 0f, -8f);
+        MobAI ai = companion.GetComponent<MobAI>();
+        ai.globalDefendOrFollowTarget = _player;
+        ai.FireDistance = 40f;
+    }
+}
