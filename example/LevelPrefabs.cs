@@ -106,6 +106,9 @@ public static class LevelPrefabs
         BossInfoPanel info = panel.AddComponent<BossInfoPanel>();
         info.bossName = Label("BossName", panel.transform);
         info.healthBar = Slide("BossHealth", panel.transform, 0f, 100f);
+        RectTransform mask = UI("BossHealthMask", panel.transform).GetComponent<RectTransform>();
+        mask.sizeDelta = new Vector2(400f, 20f);
+        info.healthMask = mask.gameObject.AddComponent<BossHealthChange>();
         return panel;
     }
 

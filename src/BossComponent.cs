@@ -40,7 +40,7 @@ public class BossComponent : MonoBehaviour
         panel.transform.SetParent(canvasTransform);
 
         bossInfoPanel = panel.GetComponent<BossInfoPanel>();
-        bossInfoPanel.Init(bossCharacterMain.InitialCharacterHealth, Localization.value("boss name", string.Empty));
+        bossInfoPanel.Init(MainInGameLogic.GetInstance().HealthLevelMultiplier(bossCharacterMain.InitialCharacterHealth), Localization.value("boss name", string.Empty));
 
         bossCharacterMain.OnHealthChange += bossInfoPanel.SetHealth;
         bossCharacterMain.OnDieCharacterEvent += OnDie;

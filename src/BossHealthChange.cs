@@ -49,10 +49,6 @@ public class BossHealthChange : MonoBehaviour {
         oldValue = MaxHealth;
         ordersToChangeHearts.Add(MaxHealth);
 
-        smoothChange = SmoothHeartsChange();
-
-        StartCoroutine(smoothChange);
-
         DebugValue = MaxHealth;
     }
 

@@ -297,6 +297,31 @@ public class LevelCombatTests
     }
 
     [Fact]
+    public void TheBossPanelFollowsTheBossHealthAndGoesAtItsDeathAndTheBarsFollowTheirValues()
+    {
+        CharacterMain player = Load("level_1003");
+        player.GetDamage(300f, Character("Enemy1").currentWeapon.gameObject);
+        PlayerLoop.Run(0.5f);
+        Assert.Equal(-210f, Find("HealthBar").GetComponent<RectTransform>().offsetMin.x, 1);
+
+        CharacterMain boss = Character("Boss");
+        Assert.Equal("Появился босс!", Text("InfoMessage"));
+        Assert.Equal("Босс", Text("BossName"));
+        Slider bar = Find("BossHealth").GetComponent<Slider>();
+        Assert.Equal(300f, bar.maxValue);
+        boss.GetDamage(50f, player.currentWeapon.gameObject);
+        PlayerLoop.Run(0.1f);
+        boss.GetDamage(100f, player.currentWeapon.gameObject);
+        Assert.Equal(150f, bar.value);
+        PlayerLoop.Run(1f);
+        Assert.Equal(200f, Find("BossHealthMask").GetComponent<RectTransform>().rect.width, 1);
+
+        Kill(boss);
+        PlayerLoop.Frame();
+        Assert.Null(Find("BossInfoPanel(Clone)"));
+    }
+
+    [Fact]
     public void BotsFollowTheirTargetKeepTheirDistanceAndUseACoverAgainOnlyLater()
     {
         CharacterMain player = Load("level_1002");

@@ -6,7 +6,7 @@ using static SceneKit;
 /// <summary>
 /// The combat content of the level scenes. level_1002: the waves of ScenarioManager (Waves, Ambush
 /// with AmbushTrigger), the ally spawner (AllySpawner, points AllyPoint1..6) and a companion
-/// (Companion).
+/// (Companion). level_1003: the boss (Boss) and the wave of ScenarioManagerSaved (SavedWaves).
 /// </summary>
 public static class LevelCombat
 {
@@ -17,6 +17,11 @@ public static class LevelCombat
         {
             Waves();
             Allies(player);
+        }
+        if (_mission == 3)
+        {
+            Boss();
+            SavedWaves();
         }
     }
 
@@ -111,5 +116,46 @@ public static class LevelCombat
         MobAI ai = companion.GetComponent<MobAI>();
         ai.globalDefendOrFollowTarget = _player;
         ai.FireDistance = 40f;
+    }
+
+    /// <summary>
+    /// The boss stands ahead of the enemies.
+    /// </summary>
+    static void Boss()
+    {
+        GameObject boss = LevelPrefabs.Npc(Obj("Boss"), Fraction.Foe);
+        boss.transform.position = new Vector3(0f, 0f, 8f);
+        boss.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        CharacterMain character = boss.GetComponent<CharacterMain>();
+        character.InitialCharacterHealth = 200f;
+        character.expForKill = 500;
+        boss.AddComponent<BossComponent>();
+    }
+
+    /// <summary>
+    /// A wave of two bots named by resource, counted as they are born, at the points ahead in turn;
+    /// it starts when the player walks into the trigger 4 m ahead.
+    /// </summary>
+    static void SavedWaves()
+    {
+        GameObject manager = Obj("SavedWaves");
+        Zone(manager, 4f);
+        manager.AddComponent<NewWaveEventTrigger>();
+        ScenarioManagerSaved waves = manager.AddComponent<ScenarioManagerSaved>();
+        waves.countMobsForEndOfGame = false;
+        waves.endWavesEvent = new ScenarioManagerSaved.ScenarioEvent();
+        waves.Waves = new List<ScenarioManagerSaved.Wave>
+        {
+            new ScenarioManagerSaved.Wave
+            {
+                SpawnPointsInOrder = true,
+                onStartWaveAction = new ScenarioManagerSaved.ScenarioEvent(),
+                spawnPoints = new List<GameObject> { Point("SavedPoint1", 0f, 32f), Point("SavedPoint2", 0f, 36f) },
+                BotsType = "grunt",
+                pauseBeforeStartWave = 1f,
+                delayBetweenSpawns = 0.5f,
+                botsCount = 2
+            }
+        };
     }
 }

@@ -87,7 +87,9 @@ public static class LevelScene
         GameObject main = Obj("Main");
         main.AddComponent<Canvas>();
         main.AddComponent<InGameMenuElementsLogic>().clickSource = main.AddComponent<AudioSource>();
-        UI("HealthBar", main.transform).AddComponent<HealthChange>();
+        GameObject healthBar = UI("HealthBar", main.transform);
+        healthBar.GetComponent<RectTransform>().sizeDelta = new Vector2(300f, 20f);
+        healthBar.AddComponent<HealthChange>();
 
         IngameMap map = UI("Minimap", main.transform).AddComponent<IngameMap>();
         map.mapPanels = UI("MapPanels", map.transform, false);
