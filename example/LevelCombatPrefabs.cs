@@ -9,10 +9,10 @@ using static SceneKit;
 public static class LevelCombatPrefabs
 {
     /// <summary>
-    /// The wave bot (also loaded by name) and the gang member: a friendly bot that dies, where a
-    /// companion only falls unconscious.
+    /// The wave bots (the grunt also loaded by name; the flanker comes from out of view) and the
+    /// gang member: a friendly bot that dies, where a companion only falls unconscious.
     /// </summary>
-    public static GameObject grunt, gangster;
+    public static GameObject grunt, flanker, gangster;
 
     public static void Register()
     {
@@ -23,6 +23,8 @@ public static class LevelCombatPrefabs
             new AIMissionManager.MissionsTypeWeight { missionType = AIMissionsType.TargetShoot, weight = 2f },
             new AIMissionManager.MissionsTypeWeight { missionType = AIMissionsType.SearchForHide, weight = 1f }
         };
+        flanker = LevelPrefabs.Npc(PlayerLoop.CreateAsset("Flanker"), Fraction.Foe);
+        flanker.GetComponent<CharacterMain>().InitialCharacterHealth = 60f;
         gangster = LevelPrefabs.Npc(PlayerLoop.CreateAsset("Gangster"), Fraction.Friendly, false);
         PlayerLoop.RegisterResource("gui/panels/deadmodelpanel", DeadPanel());
         PlayerLoop.RegisterResource("gui/panels/donotsurrenderpanel", DoNotSurrender());

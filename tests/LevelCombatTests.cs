@@ -181,7 +181,7 @@ public class LevelCombatTests
         Assert.Equal(Find("WavePoint1").transform.position, ambush.transform.position);
 
         Kill(second);
-        CharacterMain unseen = NextBot("Grunt(Clone)");
+        CharacterMain unseen = NextBot("Flanker(Clone)");
         Assert.Equal(Find("WavePoint4").transform.position, unseen.transform.position);
         Assert.True(Find("AmbushTrigger").activeSelf);
         PlayerLoop.Run(0.5f);

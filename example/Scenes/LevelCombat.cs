@@ -43,14 +43,14 @@ public static class LevelCombat
         zone.size = new Vector3(_width, 2f, 2f);
     }
 
-    static ScenarioManager.Wave Wave(bool _inOrder, int _count, params GameObject[] _points)
+    static ScenarioManager.Wave Wave(GameObject _bot, bool _inOrder, int _count, params GameObject[] _points)
     {
         return new ScenarioManager.Wave
         {
             SpawnPointsInOrder = _inOrder,
             onStartWaveAction = new ScenarioManager.ScenarioEvent(),
             spawnPoints = new List<GameObject>(_points),
-            BotsType = LevelCombatPrefabs.grunt,
+            BotsType = _bot,
             pauseBeforeStartWave = 1f,
             pauseAfterWave = 2f,
             delayBetweenSpawns = 0.5f,
@@ -59,9 +59,9 @@ public static class LevelCombat
     }
 
     /// <summary>
-    /// Waves: two waves counted in the kill target from the start, two bots at the points ahead in
-    /// turn, then one at a random point out of the player's view (behind, never WavePoint3 that the
-    /// player sees). Ambush: its wave comes from AmbushTrigger, 3 m ahead, and counts as it is born;
+    /// Waves: two waves counted in the kill target from the start, two grunts at the points ahead in
+    /// turn, then a flanker at a random point out of the player's view (behind, never WavePoint3
+    /// that the player sees). Ambush: its wave comes from AmbushTrigger, 3 m ahead, and counts as it is born;
     /// the trigger closes when the waves are over.
     /// </summary>
     static void Waves()
@@ -76,14 +76,14 @@ public static class LevelCombat
         cover.AddComponent<Cover>();
 
         ScenarioManager waves = Manager("Waves", ScenarioManager.CountCondition.Always);
-        waves.Waves.Add(Wave(true, 2, ahead, farther));
-        waves.Waves.Add(Wave(false, 1, right, behind));
+        waves.Waves.Add(Wave(LevelCombatPrefabs.grunt, true, 2, ahead, farther));
+        waves.Waves.Add(Wave(LevelCombatPrefabs.flanker, false, 1, right, behind));
 
         ScenarioManager ambush = Manager("Ambush", ScenarioManager.CountCondition.WhenBorned);
         GameObject trigger = Obj("AmbushTrigger");
         Zone(trigger, 3f);
         NewWaveEventTrigger addWave = trigger.AddComponent<NewWaveEventTrigger>();
-        addWave.wave = Wave(true, 1, ahead);
+        addWave.wave = Wave(LevelCombatPrefabs.grunt, true, 1, ahead);
         addWave.onActivation.AddPersistentListener(ambush.AddWave);
         waves.endWavesEvent.AddPersistentListener(_manager => trigger.SetActive(false));
     }
