@@ -191,6 +191,19 @@ public class LevelCombatTests
     }
 
     [Fact]
+    public void SavedWavesStartAtTheirTriggerWithBotsLoadedByName()
+    {
+        Load("level_1003");
+        PlayerLoop.Run(2f);
+        Assert.Empty(Bots("Grunt(Clone)"));
+        Host.Set("JoystickY", "1");
+        PlayerLoop.Run(0.8f);
+        Host.Set("JoystickY", "0");
+        Assert.Equal(Find("SavedPoint1").transform.position, NextBot("Grunt(Clone)").transform.position);
+        Assert.Equal(Find("SavedPoint2").transform.position, NextBot("Grunt(Clone)").transform.position);
+    }
+
+    [Fact]
     public void TheGangFollowsThePlayerLosesItsDeadAndTheCompanionRevives()
     {
         CharacterMain player = Load("level_1002", data => { data.gangSelected = 3; data.gangAmmount = 3; });
