@@ -61,8 +61,8 @@ public static class LevelCombat
     /// <summary>
     /// Waves: two waves counted in the kill target from the start, two grunts at the points ahead in
     /// turn, then a flanker at a random point out of the player's view (behind, never WavePoint3
-    /// that the player sees). Ambush: its wave comes from AmbushTrigger, 3 m ahead, and counts as it is born;
-    /// the trigger closes when the waves are over.
+    /// that the player sees). Ambush: its wave comes from AmbushTrigger, 3 m ahead, and counts as it
+    /// is born; the trigger closes when the waves are over. Grunts may hide in WaveCover.
     /// </summary>
     static void Waves()
     {
@@ -99,7 +99,7 @@ public static class LevelCombat
 
     /// <summary>
     /// The gang (as many as the saved data holds, up to 6) at the points behind the player, and a
-    /// companion at its right; all follow the player.
+    /// companion behind to its left that fires from afar; all follow the player.
     /// </summary>
     static void Allies(Transform _player)
     {
