@@ -153,7 +153,7 @@ public static class Host
     }
 
     /// <summary>
-    /// The object's state: active, text, value, toggle state, interactable.
+    /// The object's state: active, text, value, toggle state, interactable; a scene object's position.
     /// </summary>
     public static string Show(string _name)
     {
@@ -178,6 +178,8 @@ public static class Host
         Selectable selectable = go.GetComponent<Selectable>();
         if (selectable != null)
             parts.Add(selectable.interactable ? "interactable" : "not interactable");
+        if (!(go.transform is RectTransform))
+            parts.Add("at " + go.transform.position);
         return _name + ": " + string.Join(", ", parts);
     }
 

@@ -36,6 +36,7 @@ public static class LevelPrefabs
         PlayerLoop.RegisterResource("gui/panels/bossinfopanel", BossPanel());
         PlayerLoop.RegisterResource("Prefabs/Character/enemy", Npc(PlayerLoop.CreateAsset("enemy"), Fraction.Foe));
         PlayerLoop.RegisterResource("Prefabs/Character/ally", Npc(PlayerLoop.CreateAsset("ally"), Fraction.Friendly));
+        LevelCombatPrefabs.Register();
         foreach (string sound in new[] { "audio/weapons/deploy1", "audio/weapons/throwweapon_shot", "Audio/footsteps/footstep1", "Audio/footsteps/footstep2", "audio/gui/click" })
             Sound(sound);
         LevelHelpersPrefabs.Register();
@@ -77,6 +78,7 @@ public static class LevelPrefabs
     static GameObject Loot(string _weaponName)
     {
         GameObject loot = PlayerLoop.CreateAsset(_weaponName == "" ? "money" : _weaponName + "_loot");
+        loot.layer = LayerMask.NameToLayer("Ignore Raycast");
         SphereCollider area = loot.AddComponent<SphereCollider>();
         area.isTrigger = true;
         area.radius = 1f;
@@ -105,6 +107,9 @@ public static class LevelPrefabs
         BossInfoPanel info = panel.AddComponent<BossInfoPanel>();
         info.bossName = Label("BossName", panel.transform);
         info.healthBar = Slide("BossHealth", panel.transform, 0f, 100f);
+        RectTransform mask = UI("BossHealthMask", panel.transform).GetComponent<RectTransform>();
+        mask.sizeDelta = new Vector2(400f, 20f);
+        info.healthMask = mask.gameObject.AddComponent<BossHealthChange>();
         return panel;
     }
 
@@ -147,12 +152,12 @@ public static class LevelPrefabs
     }
 
     /// <summary>
-    /// An enemy (Foe) or an ally (Friendly, a companion): gun, AI with its navigation anchor, move
-    /// target (Cone) and view.
+    /// An enemy (Foe) or an ally (Friendly, a companion unless _companion is false): gun, AI with its
+    /// navigation anchor, move target (Cone) and view.
     /// </summary>
-    public static GameObject Npc(GameObject _root, Fraction _fraction)
+    public static GameObject Npc(GameObject _root, Fraction _fraction, bool _companion = true)
     {
-        bool ally = _fraction == Fraction.Friendly;
+        bool ally = _fraction == Fraction.Friendly && _companion;
         CharacterMain character = Body(_root, ally ? CharacterType.Companion : CharacterType.Mob, _fraction);
         character.accuracy = 0.6f;
         character.expForKill = 100;

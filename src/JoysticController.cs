@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The movement joystick; its body can be hidden (the tutorial blinks it). Its axes are the
-/// sliders axisX and axisY (-1 to 1): a change of either moves the player.
+/// The movement joystick; its body can be hidden (the tutorial blinks it). Its axes (-1..1, x to
+/// the right, y ahead) move the player while they are off centre.
 /// </summary>
 public class JoysticController : BaseController
 {
@@ -16,7 +16,7 @@ public class JoysticController : BaseController
         body.SetActive(_state);
     }
 
-    public void OnAxisChanged(float _value)
+    public void OnAxisChange(float _value)
     {
         MainController.instance.ControllerValueChange(controllerType, new Vector2(axisX.value, axisY.value));
     }

@@ -43,6 +43,8 @@ public class LevelScriptedTests
     public void L9_TheGraffitiTutorialLeadsToBothWallsAndIsSavedAsComplete()
     {
         Load("level_1002");
+        // A sturdier player (its health as the inspector holds it) outlives the enemies' fire.
+        Character("Player").InitialCharacterHealth = 1000f;
         ThirdPersonCamera view = MainController.instance.playerCamera;
         Run("wait 1");
         Assert.False(Active("PaintGraffity"));

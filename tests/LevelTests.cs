@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// L1 level start and L2 shooting, on the scene level_1003 built by the example (level_1001 holds
-/// the comic and the tutorial).
+/// L1 level start and L2 shooting, on the scene level_1002 built by the example (level_1001 holds
+/// the comic and the tutorial, level_1003 a boss in the line of fire).
 /// </summary>
 public class LevelTests
 {
@@ -20,9 +20,10 @@ public class LevelTests
     }
 
     /// <summary>
-    /// The save file as the menu leaves it, changed by _change, then the level loaded.
+    /// The save file as the menu leaves it, changed by _change, then the level loaded. A sturdier
+    /// player (its health as the inspector holds it) outlives the enemies' fire.
     /// </summary>
-    static void LoadLevel(System.Action<GameData> _change = null)
+    static void LoadLevel(System.Action<GameData> _change = null, float _playerHealth = 100f)
     {
         World.StartMenu();
         var files = new Service.GameDataFileWork();
@@ -30,7 +31,8 @@ public class LevelTests
         if (_change != null)
             _change(data);
         files.SaveGameData(data);
-        Host.Command("load level_1003");
+        Host.Command("load level_1002");
+        Character("Player").InitialCharacterHealth = _playerHealth;
         PlayerLoop.Run(1f);
     }
 
@@ -58,12 +60,12 @@ public class LevelTests
         Assert.Equal("Throw: active, text \"2\", interactable", Host.Show("Throw"));
         Assert.NotNull(player.throwWeapon);
 
-        foreach (string name in new[] { "Enemy1", "Enemy2", "Enemy3", "Enemy4", "Enemy5" })
+        foreach (string name in new[] { "Enemy1", "Enemy2", "Enemy3", "Enemy4", "Companion" })
         {
-            CharacterMain enemy = Character(name);
-            Assert.Equal("gun", enemy.currentWeapon.weaponName);
-            Assert.NotNull(enemy.GetComponent<MobAI>().navigationAnchor);
-            Assert.NotNull(enemy.GetComponent<MobAI>().GetCurrentMission());
+            CharacterMain npc = Character(name);
+            Assert.Equal("gun", npc.currentWeapon.weaponName);
+            Assert.NotNull(npc.GetComponent<MobAI>().navigationAnchor);
+            Assert.NotNull(npc.GetComponent<MobAI>().GetCurrentMission());
         }
         Assert.Equal(5, Object.FindObjectsOfType<EnemyNPCMapMarker>().Length);
     }
@@ -71,7 +73,7 @@ public class LevelTests
     [Fact]
     public void ShotsKillTheEnemiesWithXPAndLootAndTheLastKillCompletesTheLevel()
     {
-        LoadLevel();
+        LoadLevel(null, 1000f);
         CharacterMain enemy = Character("Enemy1");
         GameData data = MainInGameLogic.GetInstance().cachedGameData;
 
@@ -87,20 +89,23 @@ public class LevelTests
         Assert.False(enemy.transform.Find("mixamorig:Hips").GetComponent<Rigidbody>().isKinematic);
         Assert.Equal(100, data.xp.getCurrentXp());
         Assert.Equal(1f, MainInGameLogic.GetInstance().mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.DoKills));
-        Assert.Equal(20, MainInGameLogic.GetInstance().mainvariables.progressPercent);
+        Assert.Equal(10, MainInGameLogic.GetInstance().mainvariables.progressPercent);
         PlayerLoop.Run(0.5f);
         Assert.NotEmpty(Object.FindObjectsOfType<LootItem>());
 
-        for (int i = 0; i < 60 && MainInGameLogic.GetInstance().gameState == MainInGameLogic.GameState.running; i++)
+        // The waves' last bot comes from behind, out of view: the player turns to it.
+        for (int i = 0; i < 80 && MainInGameLogic.GetInstance().gameState == MainInGameLogic.GameState.running; i++)
         {
             PlayerLoop.Run(0.4f);
+            if (Find("Flanker(Clone)") != null)
+                Host.Set("CameraPad", "180");
             Host.Command("click Shoot");
         }
         Assert.Equal(MainInGameLogic.GameState.finished, MainInGameLogic.GetInstance().gameState);
         Assert.Equal(100, MainInGameLogic.GetInstance().mainvariables.progressPercent);
         GameData saved = new Service.GameDataFileWork().LoadGameData();
-        Assert.True(saved.levels["level_1003"].completed);
-        Assert.Equal(500, saved.xp.getCurrentXp());
+        Assert.True(saved.levels["level_1002"].completed);
+        Assert.Equal(700, saved.xp.getCurrentXp());
         Assert.True(saved.weapons["gun"].ammo < 60);
         PlayerLoop.Run(3.5f);
         Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

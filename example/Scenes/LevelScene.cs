@@ -43,6 +43,7 @@ public static class LevelScene
         GameObject damageHud = Obj("DamageHUD");
         damageHud.AddComponent<bl_IndicatorManager>();
         damageHud.AddComponent<bl_HudDamageManager>();
+        LevelCombat.Build(_mission);
         LevelScripted.Build(_mission);
         LevelHelpers.Build();
     }
@@ -88,7 +89,9 @@ public static class LevelScene
         GameObject main = Obj("Main");
         main.AddComponent<Canvas>();
         main.AddComponent<InGameMenuElementsLogic>().clickSource = main.AddComponent<AudioSource>();
-        UI("HealthBar", main.transform).AddComponent<HealthChange>();
+        GameObject healthBar = UI("HealthBar", main.transform);
+        healthBar.GetComponent<RectTransform>().sizeDelta = new Vector2(300f, 20f);
+        healthBar.AddComponent<HealthChange>();
 
         IngameMap map = UI("Minimap", main.transform).AddComponent<IngameMap>();
         map.mapPanels = UI("MapPanels", map.transform, false);
@@ -115,8 +118,9 @@ public static class LevelScene
         JoysticController stick = joystick.AddComponent<JoysticController>();
         stick.controllerType = MainController.ControllerType.JoysticPosition;
         stick.body = UI("JoystickBody", joystick.transform);
-        stick.axisX = Slide("JoystickX", joystick.transform, -1f, 1f, stick.OnAxisChanged);
-        stick.axisY = Slide("JoystickY", joystick.transform, -1f, 1f, stick.OnAxisChanged);
+        stick.axisX = Slide("JoystickX", joystick.transform, -1f, 1f, stick.OnAxisChange);
+        stick.axisY = Slide("JoystickY", joystick.transform, -1f, 1f, stick.OnAxisChange);
+        Slide("CameraPad", controls.transform, -180f, 180f, controls.GetComponent<MainController>().CameraPadChange);
         Control<BaseController>("PaintGraffity", controls.transform, MainController.ControllerType.PaintGraffity).gameObject.AddComponent<Animation>().enabled = false;
 
         UI("AimMarker", main.transform).AddComponent<AimMarker>();

@@ -108,8 +108,9 @@ public static class LevelScripted
     }
 
     /// <summary>
-    /// A graffiti wall painted looking along its forward, with its trigger area in front of it,
-    /// its spot and painting, and the tutorial's marker in the area.
+    /// A graffiti wall painted looking along its forward, with its trigger area in front of it (on
+    /// the Ignore Raycast layer, as the level's other zones, so that the bots see through it), its
+    /// spot and painting, and the tutorial's marker in the area.
     /// </summary>
     static GraffityObject Wall(int _index, Vector3 _position, float _yaw, out GameObject _marker)
     {
@@ -121,6 +122,7 @@ public static class LevelScripted
         wall.painting.localScale = Vector3.zero;
         GameObject area = Obj("GraffitiArea" + _index, wall.transform);
         area.transform.localPosition = new Vector3(0f, 0f, -1.5f);
+        area.layer = LayerMask.NameToLayer("Ignore Raycast");
         BoxCollider trigger = area.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
         trigger.center = new Vector3(0f, 1f, 0f);
