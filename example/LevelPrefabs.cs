@@ -121,10 +121,9 @@ public static class LevelPrefabs
     }
 
     /// <summary>
-    /// A character's body: physics, ragdoll, bones as the scripts look them up (hips, head, head
-    /// top, right hand for the weapon, toes for the footsteps), and its CharacterMain.
+    /// A standing body's physics: rigidbody, capsule, animator and ragdoll.
     /// </summary>
-    public static CharacterMain Body(GameObject _root, CharacterType _type, Fraction _fraction)
+    public static void Frame(GameObject _root)
     {
         _root.AddComponent<Rigidbody>();
         CapsuleCollider body = _root.AddComponent<CapsuleCollider>();
@@ -132,8 +131,17 @@ public static class LevelPrefabs
         body.height = 1.8f;
         body.radius = 0.35f;
         _root.AddComponent<Animator>();
-        _root.AddComponent<AudioSource>();
         _root.AddComponent<RagDollPhysX>();
+    }
+
+    /// <summary>
+    /// A character's body: physics, ragdoll, bones as the scripts look them up (hips, head, head
+    /// top, right hand for the weapon, toes for the footsteps), and its CharacterMain.
+    /// </summary>
+    public static CharacterMain Body(GameObject _root, CharacterType _type, Fraction _fraction)
+    {
+        Frame(_root);
+        _root.AddComponent<AudioSource>();
         Transform hips = Bone("mixamorig:Hips", _root, 0f, 1f, 0f);
         hips.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         hips.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.5f, 0.3f);

@@ -105,4 +105,19 @@ public static class SceneKit
         window.button3 = Btn(_prefix + "Button3", panel);
         return window;
     }
+
+    /// <summary>
+    /// The OnScreenMessager of a canvas with a hidden Text for each kind of message.
+    /// </summary>
+    public static OnScreenMessager Messages(GameObject _canvas)
+    {
+        OnScreenMessager messager = _canvas.AddComponent<OnScreenMessager>();
+        messager.infoText = Label("InfoMessage", _canvas.transform, "", false);
+        messager.dialogueText = Label("DialogueMessage", _canvas.transform, "", false);
+        messager.dialogueText2 = Label("DialogueMessage2", _canvas.transform, "", false);
+        messager.popupText = Label("PopupMessage", _canvas.transform, "", false);
+        messager.hudText = Label("HudMessage", _canvas.transform, "", false);
+        messager.staticText = Label("StaticMessage", _canvas.transform, "", false);
+        return messager;
+    }
 }

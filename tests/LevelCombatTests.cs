@@ -3,22 +3,13 @@ using ThirdPersonCover;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static World;
 
 /// <summary>
 /// The combat jobs L3 to L8 on the level scenes built by the example, and the rules they rest on.
 /// </summary>
 public class LevelCombatTests
 {
-    static GameObject Find(string _name)
-    {
-        return PlayerLoop.FindObject(_name);
-    }
-
-    static CharacterMain Character(string _name)
-    {
-        return Find(_name).GetComponent<CharacterMain>();
-    }
-
     static CharacterMain[] Bots(string _name)
     {
         return Object.FindObjectsOfType<CharacterMain>().Where(c => c.name == _name).ToArray();
@@ -27,25 +18,6 @@ public class LevelCombatTests
     static bool Active(CharacterMain _character)
     {
         return _character.cachedCharacterController.characterState == CharacterStates.Active;
-    }
-
-    /// <summary>
-    /// The level loaded on the save the menu leaves, changed by _change. A sturdy player (its
-    /// health as the inspector holds it) outlives the enemies' fire while a job is checked.
-    /// </summary>
-    static CharacterMain Load(string _level, System.Action<GameData> _change = null, float _playerHealth = 1000f)
-    {
-        World.StartMenu();
-        var files = new Service.GameDataFileWork();
-        GameData data = files.LoadGameData();
-        if (_change != null)
-            _change(data);
-        files.SaveGameData(data);
-        Host.Command("load " + _level);
-        CharacterMain player = Character("Player");
-        player.InitialCharacterHealth = _playerHealth;
-        PlayerLoop.Run(1f);
-        return player;
     }
 
     static void Kill(CharacterMain _character)
@@ -239,11 +211,6 @@ public class LevelCombatTests
         GameData data = MainInGameLogic.GetInstance().cachedGameData;
         Assert.Equal(3, data.gangSelected);
         Assert.Equal(0, data.gangAmmount);
-    }
-
-    static string Text(string _name)
-    {
-        return Find(_name).GetComponentInChildren<Text>(true).text;
     }
 
     [Fact]

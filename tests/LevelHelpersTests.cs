@@ -5,22 +5,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static World;
 
 /// <summary>
 /// L12 in-level helpers and L13 debug tools, on the level scenes built by the example.
 /// </summary>
 public class LevelHelpersTests
 {
-    static GameObject Find(string _name)
-    {
-        return PlayerLoop.FindObject(_name);
-    }
-
-    static string Text(string _name)
-    {
-        return Find(_name).GetComponent<Text>().text;
-    }
-
     /// <summary>
     /// The first level, its opening comic skipped when the scene has one.
     /// </summary>
@@ -32,16 +23,6 @@ public class LevelHelpersTests
         if (Find("ComicsSkip") != null)
             Host.Command("click ComicsSkip");
         PlayerLoop.Run(1f);
-    }
-
-    static string Log(Action _run)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { _run(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static Menu;
+using static World;
 
 /// <summary>
 /// L9 graffiti, L10 the first level's tutorial, L11 comics, M17 pause menu and the in-game modal
@@ -19,11 +19,6 @@ public class LevelScriptedTests
         Run("wait 0.2", "load " + _level);
     }
 
-    static CharacterMain Character(string _name)
-    {
-        return Find<CharacterMain>(_name);
-    }
-
     static bool Dead(string _name)
     {
         return Character(_name).cachedCharacterController.characterState == CharacterStates.Dead;
@@ -31,12 +26,7 @@ public class LevelScriptedTests
 
     static string Log(params string[] _lines)
     {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { Run(_lines); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
+        return World.Log(() => Run(_lines));
     }
 
     [Fact]

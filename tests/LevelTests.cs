@@ -2,6 +2,7 @@ using System.Linq;
 using ThirdPersonCover;
 using UnityEngine;
 using Xunit;
+using static World;
 
 /// <summary>
 /// L1 level start and L2 shooting, on the scene level_1002 built by the example (level_1001 holds
@@ -9,44 +10,17 @@ using Xunit;
 /// </summary>
 public class LevelTests
 {
-    static GameObject Find(string _name)
-    {
-        return PlayerLoop.FindObject(_name);
-    }
-
-    static CharacterMain Character(string _name)
-    {
-        return Find(_name).GetComponent<CharacterMain>();
-    }
-
-    /// <summary>
-    /// The save file as the menu leaves it, changed by _change, then the level loaded. A sturdier
-    /// player (its health as the inspector holds it) outlives the enemies' fire.
-    /// </summary>
-    static void LoadLevel(System.Action<GameData> _change = null, float _playerHealth = 100f)
-    {
-        World.StartMenu();
-        var files = new Service.GameDataFileWork();
-        GameData data = files.LoadGameData();
-        if (_change != null)
-            _change(data);
-        files.SaveGameData(data);
-        Host.Command("load level_1002");
-        Character("Player").InitialCharacterHealth = _playerHealth;
-        PlayerLoop.Run(1f);
-    }
-
     [Fact]
     public void LevelStartGivesThePlayerTheSavedWeaponsAndTheEnemiesWeaponsAIAndMarkers()
     {
-        LoadLevel(data =>
+        Load("level_1002", data =>
         {
             data.weapons["ak47"].isBought = true;
             data.weapons["ak47"].ammo = 75;
             data.selectedWeapons.Add("ak47");
             data.selectedWeapons.Add("gun");
             data.inPackGrenades = 2;
-        });
+        }, 100f);
 
         CharacterMain player = Character("Player");
         Assert.Equal(100f, player.characterHealth);
@@ -73,7 +47,7 @@ public class LevelTests
     [Fact]
     public void ShotsKillTheEnemiesWithXPAndLootAndTheLastKillCompletesTheLevel()
     {
-        LoadLevel(null, 1000f);
+        Load("level_1002");
         CharacterMain enemy = Character("Enemy1");
         GameData data = MainInGameLogic.GetInstance().cachedGameData;
 
@@ -114,7 +88,7 @@ public class LevelTests
     [Fact]
     public void AnAimedShotAtTheHeadKillsAtOnce()
     {
-        LoadLevel();
+        Load("level_1002", null, 100f);
         CharacterMain enemy = Character("Enemy1");
         Host.Command("click Aim");
         ThirdPersonCamera view = MainController.instance.playerCamera;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
-using static Menu;
+using static World;
 
 /// <summary>
 /// The rules the menu's jobs rest on: one payment a purchase, the energy cap, XP levels, the panel
@@ -28,7 +28,7 @@ public class MenuRulesTests
     public void EnergyNeverPassesItsMaximumNorGoesBelowZero()
     {
         double now = (DateTime.UtcNow - new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds;
-        Menu.StartWith(data => { data.energy = 4; data.energyTimerLastTimeChecked = now - 7200; });
+        StartWith(data => { data.energy = 4; data.energyTimerLastTimeChecked = now - 7200; });
         Run("wait 1", "click DebugButton", "click AddEnergyDebug");
         Assert.Equal("5/5", Text("EnergyLabel"));
         Assert.Equal(5, Saved().energy);

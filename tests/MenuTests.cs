@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using static Menu;
+using static World;
 
 /// <summary>
 /// The main menu's jobs (jobs.md M1 to M16), run from the start as a player runs them.
@@ -142,7 +142,7 @@ public class MenuTests
     public void M6_EnergyRefillsFromSavedTimeAndIsBoughtOrRewarded()
     {
         double now = (DateTime.UtcNow - new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds;
-        Menu.StartWith(data => { data.energy = 1; data.energyTimerLastTimeChecked = now - 1500; });
+        StartWith(data => { data.energy = 1; data.energyTimerLastTimeChecked = now - 1500; });
         Run("wait 1");
         Assert.Equal("3/5", Text("EnergyLabel"));
         Assert.StartsWith("05:00", Text("EnergyTimerLabel"));
@@ -161,7 +161,7 @@ public class MenuTests
     [Fact]
     public void M6_BriefingWithoutEnergyOrNetworkShowsItsWindow()
     {
-        Menu.StartWith(data => { data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; data.energy = 0; });
+        StartWith(data => { data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; data.energy = 0; });
         Run("wait 1", "click PlayButton", "click Campaign1", "click Level1", "click StartMission");
         Assert.True(Active("EnergyErrorPanel"));
         Assert.Equal("Нет энергии", Text("EnergyErrorQuestion"));
@@ -262,7 +262,7 @@ public class MenuTests
         Assert.Equal("level_1001", SceneManager.GetActiveScene().name);
         Assert.Equal(3, Saved().achievements.Count);
 
-        Menu.StartWith(data => { data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; });
+        StartWith(data => { data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; });
         RegisterLevels();
         Run("wait 1", "click PlayButton", "click Campaign1");
         Assert.True(Interactable("Level2"));
@@ -281,7 +281,7 @@ public class MenuTests
     [Fact]
     public void M11_MenuTutorialRunsAfterLevelOneAndIsSaved()
     {
-        Menu.StartWith(data => data.levels[GameData.FIRST_LEVEL].completed = true);
+        StartWith(data => data.levels[GameData.FIRST_LEVEL].completed = true);
         Run("wait 1", "click PlayButton", "click Campaign1", "wait 2");
         Assert.False(Interactable("Level1"));
         Assert.True(Active("Level2Highlight"));
@@ -301,7 +301,7 @@ public class MenuTests
     [Fact]
     public void M12_GoldenGunOfferOnEverySecondMarketVisit()
     {
-        Menu.StartWith(data => { data.levels["level_1002"].completed = true; data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; });
+        StartWith(data => { data.levels["level_1002"].completed = true; data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; });
         Run("wait 1", "click MarketButton");
         Assert.True(Active("GoldenGunOffer"));
         Run("click GoldenGunOfferClose", "click BackButton", "click MarketButton");
@@ -338,7 +338,7 @@ public class MenuTests
     [Fact]
     public void M16_DebugPanelLevelsDebugAndModeScroller()
     {
-        Menu.StartWith(data => { data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; });
+        StartWith(data => { data.levels[GameData.FIRST_LEVEL].completed = true; data.mainMenuTutorialComplete = true; });
         Assert.False(Interactable("PlayButton"));
         Run("wait 1");
         Assert.True(Interactable("PlayButton"));

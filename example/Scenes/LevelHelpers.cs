@@ -73,13 +73,7 @@ public static class LevelHelpers
     {
         GameObject dummy = Obj("TrainingDummy", null, false);
         dummy.transform.position = new Vector3(0f, 0f, 5f);
-        dummy.AddComponent<Rigidbody>();
-        CapsuleCollider body = dummy.AddComponent<CapsuleCollider>();
-        body.center = new Vector3(0f, 1f, 0f);
-        body.height = 1.8f;
-        body.radius = 0.35f;
-        dummy.AddComponent<Animator>();
-        dummy.AddComponent<RagDollPhysX>();
+        LevelPrefabs.Frame(dummy);
         dummy.AddComponent<DebugCharacterScript>();
         dummy.AddComponent<DamageDoll>().fraction = Fraction.Neutral;
         GameObject hips = Obj("mixamorig:Hips", dummy.transform);

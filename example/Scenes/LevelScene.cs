@@ -124,12 +124,6 @@ public static class LevelScene
         Control<BaseController>("PaintGraffity", controls.transform, MainController.ControllerType.PaintGraffity).gameObject.AddComponent<Animation>().enabled = false;
 
         UI("AimMarker", main.transform).AddComponent<AimMarker>();
-        OnScreenMessager messager = main.AddComponent<OnScreenMessager>();
-        messager.infoText = Label("InfoMessage", main.transform, "", false);
-        messager.dialogueText = Label("DialogueMessage", main.transform, "", false);
-        messager.dialogueText2 = Label("DialogueMessage2", main.transform, "", false);
-        messager.popupText = Label("PopupMessage", main.transform, "", false);
-        messager.hudText = Label("HudMessage", main.transform, "", false);
-        messager.staticText = Label("StaticMessage", main.transform, "", false);
+        Messages(main);
     }
 }
