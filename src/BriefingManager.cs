@@ -16,7 +16,8 @@ public class BriefingManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the bought secondary weapon that is not the starting gun into the secondary slot.
+    /// Puts the bought secondary weapon that is not the starting gun into the secondary slot, beside
+    /// the gun.
     /// </summary>
     public void SetSecondaryAllowedNonGuninSlot()
     {
@@ -26,7 +27,7 @@ public class BriefingManager : MonoBehaviour
             if (weapon.marketCategory != WeaponObject.weaponCategory.secondary || weapon.weaponName == "gun" || !gameData.weapons[weapon.weaponName].isBought)
                 continue;
             foreach (WeaponObject other in MainMenuView.instance.marketView.weaponObjects)
-                if (other.marketCategory == WeaponObject.weaponCategory.secondary)
+                if (other.marketCategory == WeaponObject.weaponCategory.secondary && other.weaponName != "gun")
                     gameData.selectedWeapons.Remove(other.weaponName);
             gameData.selectedWeapons.Add(weapon.weaponName);
             secondarySlotLabel.text = weapon.weaponDisplayName;

@@ -492,7 +492,7 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
         if (!gameData.firstLevelComplete)
         {
             AchievementsGenerator.SetupAchievementsBeforeGameForCurrentGameLevel(gameData, Service.SceneLoader.GenerateLevelName(1, 1));
-            gameData.selectedWeapons.Add("pistol");
+            gameData.selectedWeapons.Add("gun");
             new Service.GameDataFileWork().SaveGameData(gameData);
             setupResolutions();
             view.loadGame(Service.SceneLoader.GenerateLevelName(1, 1), !gameData.adDisabled);
