@@ -7,7 +7,7 @@ using Xunit;
 using static World;
 
 /// <summary>
-/// The main menu's jobs (jobs.md M1 to M16), run from the start as a player runs them.
+/// The main menu's jobs (jobs.md M1 to M18), run from the start as a player runs them.
 /// </summary>
 public class MenuTests
 {
@@ -350,5 +350,18 @@ public class MenuTests
         Assert.False(Active("DebugPanel"));
         Assert.True(Interactable("Level3"));
         LevelsDebug.enabled = false;
+    }
+
+    [Fact]
+    public void M18_SwipesPageTheModeScrollerToFreeModeAndMore()
+    {
+        World.StartMenu();
+        Run("wait 1", "drag ModeScroll 300 0", "drag ModeScroll 300 0", "wait 0.1", "click PlayButton", "click FreeModeButton");
+        Assert.True(Active("FreeScreen"));
+        Assert.False(Active("CharacterModel"));
+        Assert.False(Interactable("PlayButton"));
+        Run("drag ModeScroll -300 0", "drag ModeScroll -300 0", "drag ModeScroll -300 0", "wait 0.1");
+        Assert.False(Interactable("FreeModeButton"));
+        Assert.Contains("open promotion page for Menu", Log(() => Run("click MoreButton")));
     }
 }
