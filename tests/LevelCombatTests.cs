@@ -6,7 +6,7 @@ using Xunit;
 using static World;
 
 /// <summary>
-/// The combat jobs L3 to L8 on the level scenes built by the example, and the rules they rest on.
+/// The combat jobs L3 to L8 and L14 on the level scenes built by the example, and the rules they rest on.
 /// </summary>
 public class LevelCombatTests
 {
@@ -299,6 +299,24 @@ public class LevelCombatTests
         Kill(boss);
         PlayerLoop.Frame();
         Assert.Null(Find("BossInfoPanel(Clone)"));
+    }
+
+    [Fact]
+    public void L14_TheBossHealthTriggerFiresOnceBelowItsMarginAndMakesTheBossInvulnerable()
+    {
+        CharacterMain player = Load("level_1003");
+        CharacterMain boss = Character("Boss");
+        boss.GetDamage(150f, player.currentWeapon.gameObject);
+        PlayerLoop.Frame();
+        boss.GetDamage(60f, player.currentWeapon.gameObject);
+        PlayerLoop.Frame();
+        boss.GetDamage(50f, player.currentWeapon.gameObject);
+        Assert.Equal(90f, Find("BossHealth").GetComponent<Slider>().value);
+        PlayerLoop.Run(6.1f);
+        boss.GetDamage(50f, player.currentWeapon.gameObject);
+        PlayerLoop.Frame();
+        boss.GetDamage(20f, player.currentWeapon.gameObject);
+        Assert.Equal(20f, boss.characterHealth);
     }
 
     [Fact]

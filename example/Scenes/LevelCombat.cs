@@ -6,7 +6,8 @@ using static SceneKit;
 /// <summary>
 /// The combat content of the level scenes. level_1002: the waves of ScenarioManager (Waves, Ambush
 /// with AmbushTrigger), the ally spawner (AllySpawner, points AllyPoint1..6) and a companion
-/// (Companion). level_1003: the boss (Boss) and the wave of ScenarioManagerSaved (SavedWaves).
+/// (Companion). level_1003: the boss (Boss, with its health trigger) and the wave of
+/// ScenarioManagerSaved (SavedWaves).
 /// </summary>
 public static class LevelCombat
 {
@@ -119,7 +120,8 @@ public static class LevelCombat
     }
 
     /// <summary>
-    /// The boss stands ahead of the enemies.
+    /// The boss stands ahead of the enemies; below a third of its health (100 of 300) it is invulnerable
+    /// for a while (CharacterHealthTrigger).
     /// </summary>
     static void Boss()
     {
@@ -130,6 +132,10 @@ public static class LevelCombat
         character.InitialCharacterHealth = 200f;
         character.expForKill = 500;
         boss.AddComponent<BossComponent>();
+        CharacterHealthTrigger lowHealth = boss.AddComponent<CharacterHealthTrigger>();
+        lowHealth.healthMargin = 100f;
+        lowHealth.characterHealthTrigger = new CharacterHealthTrigger.EventTriggerCharacterHealth();
+        lowHealth.characterHealthTrigger.AddPersistentListener(character.SetInvulnerabilityDelay);
     }
 
     /// <summary>
