@@ -211,4 +211,13 @@ public class LevelHelpersTests
         Assert.Contains("AppMetrica: Кат сцена level_1001 уровень", log);
         Assert.Contains("Tutorial [step 9]", Log(() => Host.Command("click ComicsSkip")));
     }
+
+    [Fact]
+    public void CubeLogsThePlayerWalkingInAndOutOfItsTrigger()
+    {
+        LoadLevel();
+        Run("set JoystickY -1");
+        string log = Log(() => PlayerLoop.Run(1f));
+        Assert.InRange(log.IndexOf("Enter"), 0, log.IndexOf("Exit") - 1);
+    }
 }

@@ -40,6 +40,12 @@ public static class LevelHelpers
         probe.AddComponent<ScriptForDebug>();
         Follower follower = probe.AddComponent<Follower>();
 
+        GameObject cube = Obj("Cube");
+        cube.transform.position = new Vector3(0f, 1f, -3f);
+        cube.layer = LayerMask.NameToLayer("Ignore Raycast");
+        cube.AddComponent<BoxCollider>().isTrigger = true;
+        cube.AddComponent<Cube>();
+
         JustDestroyMe dummy = TrainingDummy(PlayerLoop.FindObject("PlayerCamera"));
         BotDebugPanel(main, () => follower.SetupFollowObject(player), dummy, minimap);
         SmallDebugPanel(main);
