@@ -139,6 +139,10 @@ public abstract class AbstractModalWindow : MonoBehaviour
 
                 }, TimeType.RealTime));
         }
+        else
+        {
+            disablePanel();
+        }
     }
 
     /// <summary>

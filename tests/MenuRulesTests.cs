@@ -104,6 +104,12 @@ public class MenuRulesTests
         Assert.Equal(0, ServiceCanvas.instance.activeWindows);
         Run("wait 1");
         Assert.False(Active("NetworkErrorPanel"));
+
+        // A panel without an Animator is hidden at once.
+        UnityEngine.Object.DestroyImmediate(Find<Animator>("NetworkErrorPanel"));
+        AbstractModalWindow.Show("no_connection", new[] { new AbstractModalWindow.ButtonElement { title = "ok", action = () => { } } });
+        Run("click NetworkErrorButton1");
+        Assert.False(Active("NetworkErrorPanel"));
     }
 
     [Fact]
