@@ -822,7 +822,7 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
         backAction = _action;
     }
 
-    void ExecuteBackAction(System.Action _backAction)
+    void ExecuteBackAction(ref System.Action _backAction)
     {
         int listenerCount = _backAction.GetInvocationList().Length;
         System.Action lastAction = _backAction.GetInvocationList()[listenerCount - 1] as System.Action;
@@ -835,7 +835,7 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
     {
         if(backAction != null)
         {
-            ExecuteBackAction(backAction);
+            ExecuteBackAction(ref backAction);
             return;
         }
 

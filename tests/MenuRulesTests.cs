@@ -80,6 +80,15 @@ public class MenuRulesTests
         presenter.CloseLastPanel();
         Assert.True(view.container.mainScreen.activeSelf);
         Assert.False(view.settingsScreen.activeSelf);
+
+        // A back action runs on one back press; the next press closes the last panel.
+        int backs = 0;
+        presenter.OpenPanel(view.settingsScreen);
+        presenter.SetBackAction(() => backs++);
+        presenter.backPressed();
+        presenter.backPressed();
+        Assert.Equal(1, backs);
+        Assert.False(view.settingsScreen.activeSelf);
     }
 
     [Fact]
