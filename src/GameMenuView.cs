@@ -52,14 +52,10 @@ public class GameMenuView : MonoBehaviour, IGameMenuView
     }
 
     /// <summary>
-    /// Yes leaves the paused level for the main menu, which runs at the normal time scale.
+    /// Yes leaves the paused level for the main menu.
     /// </summary>
     public void MainMenuPressed()
     {
-        InGameGUIModalWindow.Instance().choice2Buttons(Localization.value("exit to menu"), () =>
-        {
-            Time.timeScale = 1f;
-            presenter.mainMenuPressed();
-        }, () => { });
+        InGameGUIModalWindow.Instance().choice2Buttons(Localization.value("exit to menu"), presenter.mainMenuPressed, () => { });
     }
 }

@@ -56,6 +56,7 @@ public class GameMenuPresenter : MonoBehaviour, IGameMenuPresenter
 
     public void mainMenuPressed()
     {
+        Time.timeScale = 1;
         var load = SceneManager.LoadSceneAsync(0);
     }
 
