@@ -195,12 +195,12 @@ public static class UIAnimations
 
     public static void fadeAnimation(GameObject obj)
     {
-        doFade(obj);
+        MainProcessLogic.instance.ExecuteThread(doFade(obj));
     }
 
     public static void fadeInAnimation(GameObject obj)
     {
-        doFadeIn(obj);
+        MainProcessLogic.instance.ExecuteThread(doFadeIn(obj));
     }
     static IEnumerator doFade(GameObject obj)
     {
@@ -227,7 +227,7 @@ public static class UIAnimations
             yield return null;
         }
 
-        canvasGroup.interactable = false;
+        canvasGroup.interactable = true;
         yield return null;
     }
 }

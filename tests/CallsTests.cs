@@ -103,6 +103,22 @@ public class CallsTests
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("MainMenu_slide_out"));
     }
 
+    [Fact]
+    public void FadesRunAndLeaveTheGroupInteractableOnlyWhenVisible()
+    {
+        World.StartMenu();
+        CanvasGroup group = new GameObject("faded").AddComponent<CanvasGroup>();
+        UIAnimations.fadeAnimation(group.gameObject);
+        PlayerLoop.Run(2.5f);
+        Assert.True(group.alpha <= 0f);
+        Assert.False(group.interactable);
+
+        UIAnimations.fadeInAnimation(group.gameObject);
+        PlayerLoop.Run(2.5f);
+        Assert.True(group.alpha >= 1f);
+        Assert.True(group.interactable);
+    }
+
     class Runner : MonoBehaviour
     {
     }
