@@ -345,7 +345,7 @@ public class MarketView : MonoBehaviour, IRewardedVideoAdListener
         checkTrialedWeapons();
         foreach (WeaponObject obj in weaponObjects)
         {
-            if(obj.wasTested)
+            if(obj.wasTested && !obj.bought)
             {
                 obj.isTrial = false;
                 obj.ammo = obj.ammoIncreaseAmount * 3;

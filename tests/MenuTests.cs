@@ -109,6 +109,12 @@ public class MenuTests
         Assert.False(tes9.isTrial);
         Assert.Equal("400", Text("BuySoftCost"));
         Assert.True(Saved().weapons["tes9"].wasTested);
+
+        // The end of a later trial leaves the bought tes9's ammo as it is.
+        Run("click BuySoftButton", "click BuyButton1", "click BuyAmmoButton", "click BackButton", "click Card_uzi", "click TryButton");
+        Assert.Equal(160, Saved().weapons["tes9"].ammo);
+        Find<RealtimeTimer>("MainMenu").resetWeaponDemoTimer();
+        Assert.Equal(160, Saved().weapons["tes9"].ammo);
     }
 
     [Fact]
