@@ -927,8 +927,8 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
         initialResolution.height = gameData.initialResolutionHeight;
         Debug.Log(initialResolution.width.ToString());
         Debug.Log(initialResolution.height.ToString());
-        midResolution.height = initialResolution.height * 3 / 2;
-        midResolution.width = initialResolution.width * 3 / 2;
+        midResolution.height = initialResolution.height * 3 / 4;
+        midResolution.width = initialResolution.width * 3 / 4;
         lowResolution.height = initialResolution.height / 2;
         lowResolution.width = initialResolution.width / 2;
         resolutionApply(gameData.getResolutionLevel());

@@ -124,7 +124,10 @@ public class MenuTests
         Run("wait 1", "click SettingsButton", "set MusicToggle 0", "set VolumeSlider 0.4", "set DifficultySlider 2",
             "set SensitivitySlider 0.8", "set QualitySlider 0", "click AutoAimToggle", "click LanguageEN");
         Assert.Equal("Settings", Text("SettingsTitle"));
-        Run("click BackButton");
+        int native = Saved().initialResolutionWidth;
+        Run("set ResolutionSlider 1");
+        Assert.Equal(native * 3 / 4, Screen.width);
+        Run("set ResolutionSlider 2", "click BackButton");
         Assert.Equal("PLAY", Text("PlayButton"));
 
         Host.Start(dir);
