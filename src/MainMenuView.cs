@@ -231,7 +231,7 @@ public partial class MainMenuView : MonoBehaviour, IMainMenuView
 
     void Update()
     {
-        if (Input.GetKey(KeyCode.Escape) && !(container.mainmenuTutorial.running))
+        if (Input.GetKeyDown(KeyCode.Escape) && !(container.mainmenuTutorial.running))
         {
             backButtonPressed();
         }

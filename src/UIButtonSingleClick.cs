@@ -26,7 +26,8 @@ public class UIButtonSingleClick : UnityEngine.UI.Button {
     /// <summary>
     /// A pending unlock stops when the object is deactivated, so re-enabling always unlocks.
     /// </summary>
-    public void OnEnable () {
+    protected override void OnEnable () {
+        base.OnEnable();
         canClick = true;
     }
 

@@ -33,6 +33,7 @@ public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventD
 public abstract class UIBehaviour : MonoBehaviour
 {
     public virtual bool IsActive() => isActiveAndEnabled;
+    protected virtual void OnEnable() { }
 }
 
 public class EventSystem : UIBehaviour
@@ -40,6 +41,6 @@ public class EventSystem : UIBehaviour
     static readonly List<EventSystem> s_enabled = new();
     // The last enabled one.
     public static EventSystem current => s_enabled.Count > 0 ? s_enabled[^1] : null;
-    void OnEnable() => s_enabled.Add(this);
+    protected override void OnEnable() => s_enabled.Add(this);
     void OnDisable() => s_enabled.Remove(this);
 }
