@@ -120,9 +120,9 @@ public class DeadModelPanel : MonoBehaviour
 		var revHardButton = Extensions.SearchHierarchyForChild (transform, "RevHardButton", false).gameObject;
 		var revSoftButton = Extensions.SearchHierarchyForChild (transform, "RevSoftButton", false).gameObject;
 		var continueBut = Extensions.SearchHierarchyForChild(transform, "ContinueBut", false).gameObject;
-		bool canUpgrade = cachedGameData.hardMoneyAmount > Defaults.Prices.priceInHardForRevive ? true : false;
+		bool canUpgrade = cachedGameData.hardMoneyAmount >= Defaults.Prices.priceInHardForRevive ? true : false;
 		revHardButton.GetComponent<Button>().interactable = canUpgrade;
-		canUpgrade = cachedGameData.softMoneyAmount > Defaults.Prices.priceInSoftForRevive ? true : false;
+		canUpgrade = cachedGameData.softMoneyAmount >= Defaults.Prices.priceInSoftForRevive ? true : false;
 		revSoftButton.GetComponent<Button>().interactable = canUpgrade;
 		if (MainInGameLogic.GetInstance ().reviveUsedCount < MAX_REVIVE_COUNT - 1)
 		{

@@ -514,7 +514,7 @@ public class MarketView : MonoBehaviour, IRewardedVideoAdListener
             if(selectedWeapon.bought)
             {
                 container.buyAmmoButton.SetActive(true);
-                if(selectedWeapon.ammoCostAmount < softMoneyAmount)
+                if(selectedWeapon.ammoCostAmount <= softMoneyAmount)
                 {
                     container.buyAmmoButton.GetComponent<Button>().interactable = true;
                 }
@@ -524,7 +524,7 @@ public class MarketView : MonoBehaviour, IRewardedVideoAdListener
                 if(selectedWeapon.weaponBuyTypeString == "soft")
                 {
                     weaponBuyButtonSoft.SetActive(true);
-                    if(selectedWeapon.weaponCostSoft < softMoneyAmount)
+                    if(selectedWeapon.weaponCostSoft <= softMoneyAmount)
                     {
                         weaponBuyButtonSoft.GetComponent<Button>().interactable = true;
                     }
@@ -532,7 +532,7 @@ public class MarketView : MonoBehaviour, IRewardedVideoAdListener
                 if(selectedWeapon.weaponBuyTypeString == "hard")
                 {
                     weaponBuyButtonHard.SetActive(true);
-                    if(selectedWeapon.weaponCostHard < hardMoneyAmount)
+                    if(selectedWeapon.weaponCostHard <= hardMoneyAmount)
                     {
                         weaponBuyButtonHard.GetComponent<Button>().interactable = true;
                     }
@@ -544,7 +544,7 @@ public class MarketView : MonoBehaviour, IRewardedVideoAdListener
 
     void checkAmmoButton()
     {
-        if (selectedWeapon.ammoCostAmount <= gameData.getSoftMoneyAmount() && selectedWeapon.ammo <= selectedWeapon.ammoMaxAmount)
+        if (selectedWeapon.ammoCostAmount <= gameData.getSoftMoneyAmount() && selectedWeapon.ammo < selectedWeapon.ammoMaxAmount)
         {
             setWeaponBuyButtonInteractable(ammoButtonwhere.GetComponent<Button>());
         }

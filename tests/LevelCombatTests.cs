@@ -236,7 +236,7 @@ public class LevelCombatTests
         Assert.Null(Find("DoNotSurrenderPanel(Clone)"));
         Assert.Equal("0% завершено.\nНе сдавайся сейчас.", Text("ProgressText"));
         Assert.Equal("ПРОДОЛЖИТЬ", Text("ContinueBut"));
-        Assert.False(Find("RevSoftButton").GetComponent<Button>().interactable);
+        Assert.True(Find("RevSoftButton").GetComponent<Button>().interactable);
         Host.Click("RevHardButton");
         PlayerLoop.Run(2f);
         Assert.True(Active(player));
