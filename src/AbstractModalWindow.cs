@@ -110,7 +110,7 @@ public abstract class AbstractModalWindow : MonoBehaviour
         Animator anim = modalPanelObject.GetComponent<Animator>();
         // Вычисляем длину анимации
         float animation_length = anim == null ? 0f :
-                                 anim.GetCurrentAnimatorClipInfo(0).Length / 
+                                 anim.GetCurrentAnimatorClipInfo(0)[0].clip.length / 
                                  Mathf.Abs(anim.GetCurrentAnimatorStateInfo(0).speed) / 
                                  Math.Abs(anim.GetCurrentAnimatorStateInfo(0).speedMultiplier) / 
                                  2;

@@ -35,6 +35,8 @@ public class BlackScreenFader : MonoBehaviour {
             direction = 1;
         }
 
+        if (coroutine != null)
+            StopCoroutine(coroutine);
         coroutine = FadeProcess();
 
         StartCoroutine(coroutine);

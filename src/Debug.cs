@@ -41,10 +41,18 @@ public class Debug {
 	public static void LogError( string msg, bool throwToScreen = false ) {
 		UnityEngine.Debug.LogError( msg );
 		UnityEngine.Debug.Break();
+
+		if( throwToScreen ) {
+			MSGR.Message( msg );
+		}
 	}
 
 	public static void LogErrorWOPause( string msg, bool throwToScreen = false ) {
 		UnityEngine.Debug.LogError( msg );
+
+		if( throwToScreen ) {
+			MSGR.Message( msg );
+		}
 	}
 
 	public static void DrawRay( Vector3 start, Vector3 dir ) {

@@ -100,7 +100,7 @@ public class RealtimeTimer : MonoBehaviour
                 LastTimeChecked = TimeNow;
                 // The label shows seconds built up toward the next point. For example, an
                 // accumulator of 0.5 gives 300 s, shown as "05:00".
-                this.view.saveEnergyTimerLastTimeChecked(LastTimeChecked, getTimeFormatted(EnergyAccumulator / EnergyRefillSpeed) + " / 5:00"); // total seconds to minutes display - ex: 60 seconds are 1 minute...
+                this.view.saveEnergyTimerLastTimeChecked(LastTimeChecked, getTimeFormatted(EnergyAccumulator / EnergyRefillSpeed) + " / 10:00"); // total seconds to minutes display - ex: 60 seconds are 1 minute...
                 // saveTimeTimer starts at zero, so the first tick always saves. After that, saves
                 // happen at most every ten seconds.
                 if (TimeNow - saveTimeTimer > 10) {

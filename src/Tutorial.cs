@@ -62,7 +62,8 @@ public class Tutorial : MonoBehaviour {
     private void OnDisable() {
         MainProcessLogic.instance.tutorialRun = false;
         TurnMapButton(true);
-        StopCoroutine(tutorLogic);
+        if (tutorLogic != null)
+            StopCoroutine(tutorLogic);
     }
 
     private void OnEnable() {

@@ -57,7 +57,9 @@ public class fpsCounter : MonoBehaviour {
         RectTransform panel;
         panel = GetComponent<RectTransform>().GetChild(0) as RectTransform;
 
-        int value = System.Convert.ToInt32(panel.Find("InputField").GetComponent<InputField>().text);
+        int value;
+        if (!int.TryParse(panel.Find("InputField").GetComponent<InputField>().text, out value))
+            value = Application.targetFrameRate;
 
         // -1 is kept as is. Any other value below 1 becomes 1.
         if (value < 1 && value != -1) {

@@ -65,11 +65,11 @@ public class Animator : Behaviour
     }
     public void SetLayerWeight(int layerIndex, float weight) => m_weights[layerIndex] = weight;
     public float GetLayerWeight(int layerIndex) => m_weights.TryGetValue(layerIndex, out var w) ? w : layerIndex == 0 ? 1f : 0f;
-    // The state last played on the layer, with one clip of unknown length (0) at speed 1.
+    // The state last played on the layer, with one clip of length 1 at speed 1.
     public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
         new AnimatorStateInfo { m_name = m_states.TryGetValue(layerIndex, out var s) ? s : null, speed = 1f, speedMultiplier = 1f };
     public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
-        m_states.ContainsKey(layerIndex) ? new[] { new AnimatorClipInfo { weight = 1f } } : new AnimatorClipInfo[0];
+        m_states.ContainsKey(layerIndex) ? new[] { new AnimatorClipInfo { clip = new AnimationClip(), weight = 1f } } : new AnimatorClipInfo[0];
 }
 
 // The legacy Animation component.
