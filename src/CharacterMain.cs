@@ -299,9 +299,11 @@ public Weapon.allowedStartWeaponNames startWeapon;
                     default:
                         break;
                 }
-                GameObject marker = Instantiate<GameObject>(markerPrefab, transform.position, Quaternion.identity);
-                EnemyNPCMapMarker enemyMarker = marker.GetComponent<EnemyNPCMapMarker>();
-                enemyMarker.SetupMe(gameObject);
+                if (markerPrefab != null) {
+                    GameObject marker = Instantiate<GameObject>(markerPrefab, transform.position, Quaternion.identity);
+                    EnemyNPCMapMarker enemyMarker = marker.GetComponent<EnemyNPCMapMarker>();
+                    enemyMarker.SetupMe(gameObject);
+                }
             }, TimeType.GameTime));
             #endregion start_NPC_Weapon
         }
@@ -421,7 +423,7 @@ public Weapon.allowedStartWeaponNames startWeapon;
     else {
         weapon = explosiveSender.launcher;
     }
-        if (weapon.ownerType != CharacterType.PlayerCharacter) {
+        if (weapon == null || weapon.ownerType != CharacterType.PlayerCharacter) {
             return;
         }
 
@@ -494,7 +496,9 @@ public Weapon.allowedStartWeaponNames startWeapon;
         this.characterHealth -= calcDamage;
         this.OnHealthChange.Invoke(this.characterHealth, calcDamage);
 
-        CharacterType senderCharacterType = (MainInGameLogic.GetInstance().mainvariables.destroyableObjects[Sender.transform.root.gameObject].GetScript() as CharacterMain).myType;
+        I_ThisObjCanGetDamage senderObject = null;
+        CharacterMain senderCharacter = Sender != null && MainInGameLogic.GetInstance().mainvariables.destroyableObjects.TryGetValue(Sender.transform.root.gameObject, out senderObject) ? senderObject.GetScript() as CharacterMain : null;
+        CharacterType? senderCharacterType = senderCharacter != null ? senderCharacter.myType : (CharacterType?)null;
 
         if (myType == CharacterType.PlayerCharacter) {
             //мы игрок - тогда генерируем событие получения урона

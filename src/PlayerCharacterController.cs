@@ -72,14 +72,14 @@ public class PlayerCharacterController : RootCharacterController
 	GraffityObject graffityObject;
 
 
-	protected virtual void awake()
+	protected override void Awake()
 	{
 		if (instance != null)
 		{
 			Debug.LogError("Another player found " + gameObject.name, false);
 		}
 		instance = this;
-		Awake();
+		base.Awake();
 	}
 	protected override void Start()
 	{

@@ -42,6 +42,9 @@ public class LevelTests
             Assert.NotNull(npc.GetComponent<MobAI>().GetCurrentMission());
         }
         Assert.Equal(5, Object.FindObjectsOfType<EnemyNPCMapMarker>().Length);
+
+        // A second player is reported.
+        Assert.Contains("Another player found", Log(() => Object.Instantiate(player.gameObject)));
     }
 
     [Fact]
@@ -83,6 +86,17 @@ public class LevelTests
         Assert.True(saved.weapons["gun"].ammo < 60);
         PlayerLoop.Run(3.5f);
         Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void DamageWithoutASenderOrFromAnUnknownOneStillKills()
+    {
+        Load("level_1002");
+        Character("Enemy1").GetDamage(1000f, null);
+        Character("Enemy2").GetDamage(1000f, new GameObject("stray"));
+        Assert.Equal(CharacterStates.Dead, Character("Enemy1").cachedCharacterController.characterState);
+        Assert.Equal(CharacterStates.Dead, Character("Enemy2").cachedCharacterController.characterState);
+        Assert.Equal(0, MainInGameLogic.GetInstance().cachedGameData.xp.getCurrentXp());
     }
 
     [Fact]

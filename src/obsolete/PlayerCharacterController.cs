@@ -63,7 +63,7 @@ namespace obsolete {
         }
 
         private RequestedCameraPositionOffset zCameraOffset;
-        protected virtual void awake() {// конечно, Awake. Но это для удобства
+        protected override void Awake() {
             // A second player only logs an error. The last one to run takes over the static
             // instance.
             if (instance != null) { // чтобы не сбивали методы
@@ -160,7 +160,7 @@ namespace obsolete {
         public override void SetRotationValue(Vector2 _rotationVector) {
             float swipeSpeed = amIaiming ? AimedAnchor.swipeSpeed : NormalAnchor.swipeSpeed;
             float xControlSign = Settings.xControlInversion ? -1 : 1;
-            float yControlSign = Settings.yControlInversion ? -1 : 1 * GetRotateSpeedKFromSwipeSpeed(_rotationVector, Time.fixedDeltaTime);
+            float yControlSign = (Settings.yControlInversion ? -1 : 1) * GetRotateSpeedKFromSwipeSpeed(_rotationVector, Time.fixedDeltaTime);
 
 
                 Vector2   rotationSensitivity = Settings.CameraRotateSensivity * MainProcessLogic.instance.postBox.gameData.getSensitivityLevel();
