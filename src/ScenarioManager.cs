@@ -10,6 +10,7 @@ using UnityEngine.Events;
 public class ScenarioManager : MonoBehaviour {
 
 	private static int scenarioManagerOnSceneCounter = 0; // для того, чтобы каждый раз генерить уникальное waveID
+	private int managerNumber;
 
 	//this event happens only when ALL waves is done
 	[Tooltip( "дергается событие при убийстве всех мобов из волны" )]
@@ -29,7 +30,7 @@ public class ScenarioManager : MonoBehaviour {
 			_currentWave = value;
 			// Example: counter 2 and wave 5 give waveID 2005. A wave number of 1000 or more would
 			// overlap the next manager's IDs.
-			waveID = scenarioManagerOnSceneCounter * 1000 + value; // единовременно может быть только 1000 волн
+			waveID = managerNumber * 1000 + value; // единовременно может быть только 1000 волн
 		}
 	}
 
@@ -55,12 +56,12 @@ public class ScenarioManager : MonoBehaviour {
 
 	// Use this for initialization
 	private void Start() {
-		// This runs before the counter increment below, so the initial waveID uses the previous
-		// counter value.
+		// This runs before the manager takes its number below, so the initial waveID is the bare
+		// wave number.
 		currentWaveNum = 0;
 		eventTrigger = GetComponent<NewWaveEventTrigger>();
 
-		scenarioManagerOnSceneCounter++;
+		managerNumber = ++scenarioManagerOnSceneCounter;
 
 		isWaveContinues = false;
 
@@ -197,7 +198,7 @@ public class ScenarioManager : MonoBehaviour {
 			// берем спавн скрипт
 			SpawnPointScript SelectedSpawnPointScript = ( currentSpawnPoint[_wave.spawnPointCounter] ).GetComponent<SpawnPointScript>();
 			// накидываем счетчик, чтобы взять следующую точку  для спавна
-			_wave.spawnPointCounter++;
+			_wave.spawnPointCounter = ( _wave.spawnPointCounter + 1 ) % currentSpawnPoint.Count;
 			// отправляем скрипт дальше
 			return SelectedSpawnPointScript;
 		}

@@ -12,6 +12,7 @@ using Random = UnityEngine.Random;
 public class ScenarioManagerSaved : MonoBehaviour {
 
 	private static int scenarioManagerOnSceneCounter = 0; // для того, чтобы каждый раз генерить уникальное waveID
+	private int managerNumber;
 
 	//event происходящий когда закончились все волны
 	[Tooltip( "дергается событие при убийстве всех мобов из волны" )]
@@ -30,7 +31,7 @@ public class ScenarioManagerSaved : MonoBehaviour {
 			_currentWave = value;
 			// Example: counter 1 and wave 3 give waveID 1003. At 1000 waves or more the IDs
 			// collide with the next manager.
-			waveID = scenarioManagerOnSceneCounter * 1000 + value; // единовременно может быть только 1000 волн
+			waveID = managerNumber * 1000 + value; // единовременно может быть только 1000 волн
 		}
 	}
 
@@ -56,11 +57,11 @@ public class ScenarioManagerSaved : MonoBehaviour {
 
 	// Use this for initialization
 	private void Start() {
-		// This runs before the counter increment, so the first waveID uses the old counter value.
+		// This runs before the manager takes its number, so the first waveID is the bare wave number.
 		currentWaveNum = 0;
 		eventTrigger = GetComponent<NewWaveEventTrigger>();
 
-		scenarioManagerOnSceneCounter++;
+		managerNumber = ++scenarioManagerOnSceneCounter;
 
 		isWaveContinues = false;
 
@@ -190,7 +191,7 @@ public class ScenarioManagerSaved : MonoBehaviour {
 			// берем спавн скрипт
 			SpawnPointScript SelectedSpawnPointScript = ( currentSpawnPoint[_wave.spawnPointCounter] ).GetComponent<SpawnPointScript>();
 			// накидываем счетчик, чтобы взять следующую точку  для спавна
-			_wave.spawnPointCounter++;
+			_wave.spawnPointCounter = ( _wave.spawnPointCounter + 1 ) % currentSpawnPoint.Count;
 			// отправляем скрипт дальше
 			return SelectedSpawnPointScript;
 		}

@@ -138,6 +138,7 @@ public class LevelCombatTests
     public void WavesSpawnAtTheirPointsInTurnEndWithTheirBotsAndATriggerAddsAWave()
     {
         Load("level_1002");
+        Find("AmbushTrigger").GetComponent<NewWaveEventTrigger>().wave.botsCount = 2;
         CharacterMain first = NextBot("Grunt(Clone)");
         Assert.Equal(Find("WavePoint1").transform.position, first.transform.position);
         CharacterMain second = NextBot("Grunt(Clone)");
@@ -151,6 +152,8 @@ public class LevelCombatTests
         Host.Set("JoystickY", "0");
         CharacterMain ambush = NextBot("Grunt(Clone)");
         Assert.Equal(Find("WavePoint1").transform.position, ambush.transform.position);
+        // More bots than points: the points come round again.
+        Assert.Equal(Find("WavePoint1").transform.position, NextBot("Grunt(Clone)").transform.position);
 
         Kill(second);
         CharacterMain unseen = NextBot("Flanker(Clone)");
@@ -166,6 +169,7 @@ public class LevelCombatTests
     public void SavedWavesStartAtTheirTriggerWithBotsLoadedByName()
     {
         Load("level_1003");
+        Find("SavedWaves").GetComponent<ScenarioManagerSaved>().Waves[0].botsCount = 3;
         PlayerLoop.Run(2f);
         Assert.Empty(Bots("Grunt(Clone)"));
         Host.Set("JoystickY", "1");
@@ -173,6 +177,7 @@ public class LevelCombatTests
         Host.Set("JoystickY", "0");
         Assert.Equal(Find("SavedPoint1").transform.position, NextBot("Grunt(Clone)").transform.position);
         Assert.Equal(Find("SavedPoint2").transform.position, NextBot("Grunt(Clone)").transform.position);
+        Assert.Equal(Find("SavedPoint1").transform.position, NextBot("Grunt(Clone)").transform.position);
     }
 
     [Fact]
