@@ -282,7 +282,7 @@ namespace obsolete
 
             RagDollPhysX ragDoll = GetComponent<RagDollPhysX>();
 
-            ragDoll.TurnRegDoll(true);
+            ragDoll.TurnRegDoll(_state);
         }
 
         public Rigidbody GetActualRigidBody()
@@ -750,6 +750,7 @@ namespace obsolete
             {
                 yield break;
             }
+            HidingPlaceType hidingPlaceType = possibleHiding;
 
             bool controllerTurnOn = false;
             if (myType == CharacterType.PlayerCharacter)
@@ -853,8 +854,8 @@ namespace obsolete
 
 
             // ChangeCollider only restores what it saved on entering cover. Both calls use the
-            // same possibleHiding, so only a Horizontal place shrinks and restores.
-            if (!amIHiding) { ChangeCollider(amIHiding, possibleHiding); }
+            // place type the toggle started with, so only a Horizontal place shrinks and restores.
+            if (!amIHiding) { ChangeCollider(amIHiding, hidingPlaceType); }
 
             controllerTurnOn = true;
             if (myType == CharacterType.PlayerCharacter)
