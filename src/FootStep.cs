@@ -69,6 +69,7 @@ public class FootStep : MonoBehaviour
 	{
 		if (this.isInitialized)
 		{
+			System.Array.Clear(this.foundColliders, 0, this.foundColliders.Length);
 			Physics.OverlapSphereNonAlloc(this.footBones[0].position, 0.05f, this.foundColliders, this.layer);
 			if (this.CheckFloor(this.foundColliders))
 			{
@@ -82,6 +83,7 @@ public class FootStep : MonoBehaviour
 			{
 				this.leftFootIn = false;
 			}
+			System.Array.Clear(this.foundColliders, 0, this.foundColliders.Length);
 			Physics.OverlapSphereNonAlloc(this.footBones[1].position, 0.05f, this.foundColliders, this.layer);
 			if (this.CheckFloor(this.foundColliders))
 			{
@@ -108,7 +110,7 @@ public class FootStep : MonoBehaviour
 		this.footstep[1] = (ResourceManager.instance.GetResourceItemAsObject("Audio/footsteps/footstep2") as AudioClip);
 		this.footBones[0] = base.transform.parent.SearchHierarchyForChild(this.footBonesNames[0], false);
 		this.footBones[1] = base.transform.parent.SearchHierarchyForChild(this.footBonesNames[1], false);
-		this.layer = ~LayerMask.NameToLayer("floor");
+		this.layer = 1 << LayerMask.NameToLayer("floor");
 		this.isInitialized = true;
 		yield break;
 	}
@@ -159,7 +161,7 @@ public class FootStep : MonoBehaviour
 		{
 			if (!(_foundColliders[i] == null))
 			{
-				if (_foundColliders[i].gameObject.layer == ~this.layer)
+				if (1 << _foundColliders[i].gameObject.layer == this.layer)
 				{
 					return true;
 				}

@@ -151,6 +151,12 @@ public class GraffityPainter : MonoBehaviour
 			this.animator.SetLayerWeight(this.animator.GetLayerIndex("Paint"), this.currentPaintAnimatorWeight);
 			this.graffityObject.CancelPainting();
 		}
+		else if (this.waitingForPainting)
+		{
+			base.StopAllCoroutines();
+			this.waitingForPainting = false;
+			MainController.instance.CameraControllerChange(Vector2.zero);
+		}
 	}
 
 	public void PaintStop()

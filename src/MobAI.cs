@@ -579,7 +579,7 @@ public class MobAI : MonoBehaviour
 
 	public bool IsMeTooCloseAimTarget()
 	{
-		return IsMeTooCloseAimTarget(minDistanceFromDefendTarget);
+		return IsMeTooCloseAimTarget(minDistanceToAchieveAimTarget);
 	}
 
 	public bool IsMeTooCloseAimTarget(float _distance)

@@ -139,6 +139,7 @@ public class NavigationAgentScript : MonoBehaviour
 				{
 					return true;
 				}
+				return false;
 			}
 			else
 			{

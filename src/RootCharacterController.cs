@@ -618,7 +618,7 @@ public class RootCharacterController : MonoBehaviour
 			BornLoot("money").GetComponent<LootItem>().SetMoneyCount(moneyCount);
 		}
 
-		if (UnityEngine.Random.Range(0f, 1f) < cm.weaponDropRAte)
+		if (UnityEngine.Random.Range(0f, 1f) < cm.weaponDropRAte && weaponName != null)
 		{
 			Destroy(cm.currentWeapon.gameObject);
 

@@ -350,7 +350,7 @@ public class WeaponBase : MonoBehaviour
 			}
 		}
 		foreach (var hit in hits) {
-			if (hit.collider.name.ToLower() == "head" && hit.collider.transform.root == retHit.transform.root) {
+			if (retHit.collider != null && hit.collider.name.ToLower() == "head" && hit.collider.transform.root == retHit.transform.root) {
 				retHit = hit;
 				return retHit;
 			}
@@ -417,9 +417,9 @@ public class WeaponBase : MonoBehaviour
 
 	protected void Start()
 	{
-		MainController.instance.GetControllerByName("Reload").transform.SearchHierarchyForChild("WeaponIcon").GetComponent<Image>().enabled = true;
 		if (ownerMain.myType == CharacterType.PlayerCharacter)
 		{
+			MainController.instance.GetControllerByName("Reload").transform.SearchHierarchyForChild("WeaponIcon").GetComponent<Image>().enabled = true;
 			MainController.instance.GetControllerByName("Reload").ChangeIconStyle(weaponName);
 		}
 	}
