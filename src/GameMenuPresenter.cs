@@ -57,7 +57,7 @@ public class GameMenuPresenter : MonoBehaviour, IGameMenuPresenter
     public void mainMenuPressed()
     {
         Time.timeScale = 1;
-        var load = SceneManager.LoadSceneAsync(0);
+        SceneManager.LoadSceneAsync(0);
     }
 
     public void backPressed()

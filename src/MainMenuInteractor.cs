@@ -37,7 +37,7 @@ public class MainMenuInteractor : IMainMenuInteractor
     {
         GameData data = new GameData();
 
-        int previousVersion = data.version;
+        int currentVersion = data.version;
 
         if (File.Exists(Application.persistentDataPath + @"/FileName.dat"))
         {
@@ -54,7 +54,7 @@ public class MainMenuInteractor : IMainMenuInteractor
             }
         }
 
-        if (!data.created || data.version != previousVersion)
+        if (!data.created || data.version != currentVersion)
         {
             data = new GameData();
             Debug.Log("created new Data File");
@@ -62,7 +62,7 @@ public class MainMenuInteractor : IMainMenuInteractor
         }
         else
         {
-            Debug.Log("Data File ver. " + previousVersion);
+            Debug.Log("Data File ver. " + currentVersion);
         }
 
         return data;

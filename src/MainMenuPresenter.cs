@@ -202,7 +202,6 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
 
     public void addXp(int value)
     {
-        int currentCurrentLevel = gameData.xp.getCurrentLevel();
         gameData.xp.addXp(value);
         saveCurrentData();   
         calculateXp();
@@ -210,11 +209,10 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
 
     private void calculateXp()
     {
-        int currentCurrentLevel = gameData.xp.getCurrentLevel();
+        int currentLevel = gameData.xp.getCurrentLevel();
         float percentClamped = gameData.xp.getPercentInToLevel();
-        float currentXpPercent = gameData.xp.getPercentInToLevel();
 
-        view.updateXp(percentClamped, currentCurrentLevel,
+        view.updateXp(percentClamped, currentLevel,
             gameData.xp.getCurrentXp(), gameData.xp.getCurrentXpReq());
 
         marketView.checkWeaponsAvailabilityByLevel(gameData.xp.getCurrentLevel());
@@ -713,7 +711,7 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
         {
             Debug.LogError("Wrong reward type in presenter");
         }
-        else if (product != 0)
+        else if (product != InAppManager.Products.none)
         {
             inAppManager.BuyProductID(product);
         }
@@ -799,7 +797,6 @@ public class MainMenuPresenter : MonoBehaviour, IMainMenuPresenter
     //Levels
     public void startGameObsolete()
     {
-        int levelIndex = gameData.getLevelIndex();
         menuState = MainMenuState.Loading;
         stateChangedOld();
     }

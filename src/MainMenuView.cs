@@ -484,8 +484,6 @@ public partial class MainMenuView : MonoBehaviour, IMainMenuView
     public void showEnergyError(UnityAction _action)
     {
 
-        var action = (_action == null) ? new UnityAction(() => { }) : _action;
-
         energyErrorModalWindowActivate(_action);
     }
 
