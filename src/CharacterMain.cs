@@ -171,10 +171,10 @@ public Weapon.allowedStartWeaponNames startWeapon;
 
         if (myType == CharacterType.PlayerCharacter) {
             try {
-                bl_IndicatorManager bl_IndicatorManager = GameObject.Find("DamageHUD").GetComponent<bl_IndicatorManager>();
-                bl_HudDamageManager bl_HudDamageManager = GameObject.Find("DamageHUD").GetComponent<bl_HudDamageManager>();
-                bl_IndicatorManager.SetPlayer(this.transform);
-                bl_HudDamageManager.SetMaxHealth(characterHealth);
+                bl_IndicatorManager indicatorManager = GameObject.Find("DamageHUD").GetComponent<bl_IndicatorManager>();
+                bl_HudDamageManager hudDamageManager = GameObject.Find("DamageHUD").GetComponent<bl_HudDamageManager>();
+                indicatorManager.SetPlayer(this.transform);
+                hudDamageManager.SetMaxHealth(characterHealth);
             }
             catch {
                 Debug.LogError("something wrong with setup player to damageHud", true);
@@ -236,8 +236,7 @@ public Weapon.allowedStartWeaponNames startWeapon;
                 Action<int, int> DisplayAmmo = reloadController.DisplayRounds;
                 TransferWeaponsToMotor();
                 InitThrowWeapon();
-                Weapon.WeaponResourceSet availbleWeapons = characterWeaponsSet;
-                string wName = PreferredWeapon(availbleWeapons);
+                string wName = PreferredWeapon(characterWeaponsSet);
                 Debug.Log(wName + " taken", true);
                 cachedCharacterController.TakeWeapon(wName);
                 GetHealthChanger().Initialize(characterHealth);
@@ -608,13 +607,12 @@ public Weapon.allowedStartWeaponNames startWeapon;
         GameObject grenadeInHand = Instantiate(grenadeHeap, rihgthHAnd.transform, false);
         this.GetComponent<CharacterMain>().throwWeapon = grenadeInHand.GetComponent<WeaponBase>() as ThrowWeapon;
         if (myType == CharacterType.PlayerCharacter) {
-            ThrowController text = MainController.instance.GetController("Throw").GetComponent<ThrowController>();
-            if (text == null) {
+            ThrowController throwController = MainController.instance.GetController("Throw").GetComponent<ThrowController>();
+            if (throwController == null) {
                 Debug.LogError("No ThrowController in scene");
             }
-            Action<int, int> DisplayAmmo =  text.DisplayRounds ;
             
-            grenadeInHand.GetComponent<WeaponBase>().Initialize(gameObject, MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilitiesByInGameName(grenadeHeap.GetComponent<WeaponBase>().weaponName), text.DisplayRounds);
+            grenadeInHand.GetComponent<WeaponBase>().Initialize(gameObject, MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilitiesByInGameName(grenadeHeap.GetComponent<WeaponBase>().weaponName), throwController.DisplayRounds);
         }
         else {
             grenadeInHand.GetComponent<WeaponBase>().Initialize(gameObject, MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilitiesByInGameName(grenadeHeap.GetComponent<WeaponBase>().weaponName), null);

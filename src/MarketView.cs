@@ -324,7 +324,7 @@ public class MarketView : MonoBehaviour, IRewardedVideoAdListener
 
     public void testModePressed()
     {
-        Appodeal.show(128);
+        Appodeal.show(Appodeal.REWARDED_VIDEO);
     }
 
     public void testModeActivate()
@@ -453,10 +453,10 @@ public class MarketView : MonoBehaviour, IRewardedVideoAdListener
     {
         FillLabels();
         ammoLabel.text = selectedWeapon.ammo.ToString();
-        forceSlider.value = (float)selectedWeapon.force;
-        damageSlider.value = (float)selectedWeapon.damage;
-        accuracySlider.value = (float)selectedWeapon.accuracy;
-        distanceSlider.value = (float)selectedWeapon.distance;
+        forceSlider.value = selectedWeapon.force;
+        damageSlider.value = selectedWeapon.damage;
+        accuracySlider.value = selectedWeapon.accuracy;
+        distanceSlider.value = selectedWeapon.distance;
         weaponName.text = selectedWeapon.weaponDisplayName.ToString();
         buySoftCostLabel.text = selectedWeapon.weaponCostSoft.ToString();
         buyHardCostLabel.text = selectedWeapon.weaponCostHard.ToString();

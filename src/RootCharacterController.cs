@@ -187,8 +187,6 @@ public class RootCharacterController : MonoBehaviour
 	protected virtual void Start()
 	{
 		GetCachedComponents();
-
-		var des = gameObject.layer;
 	}
 
 

@@ -126,7 +126,7 @@ public class WeaponBase : MonoBehaviour
 		onRoundsChange = _onRoundsChange;
 		if (null != _onRoundsChange) {
 			if (weaponAbilities.infiniteAmmo) {
-				_onRoundsChange(ownerMain.characterWeaponsSet.GetWeaponResource(weaponName).rounds, -200);
+				_onRoundsChange(ownerMain.characterWeaponsSet.GetWeaponResource(weaponName).rounds, ReloadController.INFINITE_ROUNDS);
 			} else {
 				_onRoundsChange(ownerMain.characterWeaponsSet.GetWeaponResource(weaponName).rounds, ownerMain.characterWeaponsSet.GetWeaponResource(weaponName).allHavingrounds);
 			}
@@ -326,7 +326,7 @@ public class WeaponBase : MonoBehaviour
 		Weapon.WeaponResource _res = ownerMain.characterWeaponsSet.GetWeaponResource(weaponName);
 		if (null != onRoundsChange){
 			if (weaponAbilities.infiniteAmmo) {
-				onRoundsChange(_res.rounds, -200);
+				onRoundsChange(_res.rounds, ReloadController.INFINITE_ROUNDS);
 			} else {
 				onRoundsChange(_res.rounds, _res.allHavingrounds);
 			}

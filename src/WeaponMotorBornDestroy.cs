@@ -54,18 +54,18 @@ public class WeaponMotorBornDestroy
 
 	private GameObject BornNewWeapon(string _weaponName, CharacterMain _characterMain)
 	{
-		string text = string.Empty;
+		string customizationSuffix = string.Empty;
 		if (_characterMain.myType == CharacterType.PlayerCharacter)
 		{
 			int customization = MainProcessLogic.instance.postBox.gameData.weapons[_weaponName].customization;
 			if (customization > 0)
 			{
-				text = customization.ToString();
+				customizationSuffix = customization.ToString();
 			}
 		}
-		string resourceItemName = "weaponprefabs/" + _weaponName + text;
-		GameObject original = ResourceManager.instance.GetResourceItemAsObject(resourceItemName) as GameObject;
-		this.currentObject = UnityEngine.Object.Instantiate<GameObject>(original, this.weaponBone);
+		string resourceItemName = "weaponprefabs/" + _weaponName + customizationSuffix;
+		GameObject weaponPrefab = ResourceManager.instance.GetResourceItemAsObject(resourceItemName) as GameObject;
+		this.currentObject = UnityEngine.Object.Instantiate<GameObject>(weaponPrefab, this.weaponBone);
 		this.cachedGunComponent = this.currentObject.GetComponent<Gun>();
 		this.SetupWeapon(this.currentObject);
 		return this.currentObject;
@@ -73,29 +73,28 @@ public class WeaponMotorBornDestroy
 
 	private void SetupWeapon(GameObject _weapon)
 	{
-		GameObject gameObject = this.weaponBone.root.gameObject;
-		WeaponBase component = _weapon.GetComponent<WeaponBase>();
-		CharacterMain character = gameObject.GetComponent<CharacterMain>();
-		character.currentWeapon = component;
+		GameObject owner = this.weaponBone.root.gameObject;
+		WeaponBase weapon = _weapon.GetComponent<WeaponBase>();
+		CharacterMain character = owner.GetComponent<CharacterMain>();
+		character.currentWeapon = weapon;
 		ReloadController reloadController = MainController.instance.GetController("Reload").GetComponent<ReloadController>();
-		Weapon.Abilities abilitiesByInGameName = MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilitiesByInGameName(component.weaponName, null);
-		Action<int, int> action = null;
+		Weapon.Abilities weaponAbilities = MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilitiesByInGameName(weapon.weaponName, null);
+		Action<int, int> onRoundsChange = null;
 		if (character.myType == CharacterType.PlayerCharacter)
 		{
-			action = new Action<int, int>(reloadController.DisplayRounds);
+			onRoundsChange = reloadController.DisplayRounds;
 			AutoFire autoFire = character.GetComponent<AutoFire>();
 			if (autoFire != null)
 			{
-				autoFire.SetNewWeaponAbilities(abilitiesByInGameName);
+				autoFire.SetNewWeaponAbilities(weaponAbilities);
 			}
 		}
-		component.Initialize(gameObject, abilitiesByInGameName, action);
+		weapon.Initialize(owner, weaponAbilities, onRoundsChange);
 	}
 
 	private CharacterMain Character()
 	{
-		GameObject gameObject = this.weaponBone.root.gameObject;
-		CharacterMain component = gameObject.GetComponent<CharacterMain>();
-		return component;
+		GameObject owner = this.weaponBone.root.gameObject;
+		return owner.GetComponent<CharacterMain>();
 	}
 }
