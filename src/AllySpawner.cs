@@ -61,7 +61,7 @@ public class AllySpawner : MonoBehaviour
 		DebugMethode();
 
 			int spawnPointsCount = this.transform.childCount;
-			GameObject player = MainProcessLogic.GetPlayer() as GameObject;
+			GameObject player = MainProcessLogic.GetPlayer();
 
 			// One born position per child, read after DestroyDebugComponents has queued its
 			// removals.
@@ -129,15 +129,15 @@ public class AllySpawner : MonoBehaviour
 		{
 		int count = allies.Length;
 
-		int ofCount = 0;
+		int aliveCount = 0;
 		for (int i = 0; i < count; i++)
 			{
 			// Destroyed allies compare equal to null in Unity, so they are not counted.
 			if (allies[i]!=null)
-				{ ofCount++; continue; }
+				{ aliveCount++; continue; }
 			}
 
-		return ofCount;
+		return aliveCount;
 		}
 
 	}

@@ -367,11 +367,10 @@ public class MobAI : MonoBehaviour
 					{
 						zSign = Mathf.Sign(destinationDirection.z);						
 					} 
-					Vector2 _targetMoveVector = new Vector2(xSign, zSign);
-					targetMoveVector = _targetMoveVector;
+					targetMoveVector = new Vector2(xSign, zSign);
 					
 					float angle = Quaternion.FromToRotation(botViewController.transform.forward, transform.forward).eulerAngles.y;
-					targetMoveVector = Extensions.RotateByAngles(_targetMoveVector, angle);
+					targetMoveVector = Extensions.RotateByAngles(targetMoveVector, angle);
 				}
 			}else
 			{
@@ -407,32 +406,32 @@ public class MobAI : MonoBehaviour
 		{
 			var wantedRotation = Quaternion.identity;
 			
-			Vector3 __position = botViewController.transform.position;
+			Vector3 viewPosition = botViewController.transform.position;
 			
 			Vector3 wantedPoint;
 			if (Dont_Strafe_Move_Forward_Only())
 			{
-				wantedPoint = new Vector3(currentDestinationPosition.x - __position.x, 0, currentDestinationPosition.z - __position.z);
+				wantedPoint = new Vector3(currentDestinationPosition.x - viewPosition.x, 0, currentDestinationPosition.z - viewPosition.z);
 				if (wantedPoint.magnitude < MOVE_CURRENTDESTINATIONTHRESHHOLD)
 				{
-					wantedPoint = new Vector3(moveTarget.transform.position.x - __position.x, 0, moveTarget.transform.position.z - __position.z);
+					wantedPoint = new Vector3(moveTarget.transform.position.x - viewPosition.x, 0, moveTarget.transform.position.z - viewPosition.z);
 				}
 			}
 			else 
 			{
 				if (aimTarget == null)
 				{
-					wantedPoint = new Vector3(moveTarget.transform.position.x - __position.x, 0, moveTarget.transform.position.z - __position.z);
+					wantedPoint = new Vector3(moveTarget.transform.position.x - viewPosition.x, 0, moveTarget.transform.position.z - viewPosition.z);
 				}
 				else
 				{
-					wantedPoint = aimTarget.transform.position + Vector3.up * persHeight - __position;
+					wantedPoint = aimTarget.transform.position + Vector3.up * persHeight - viewPosition;
 				}
 			}
 
 			if (mission == AIMissionsType.Wait)
 			{
-				wantedPoint = new Vector3(moveTarget.transform.position.x - __position.x, 0, moveTarget.transform.position.z - __position.z);
+				wantedPoint = new Vector3(moveTarget.transform.position.x - viewPosition.x, 0, moveTarget.transform.position.z - viewPosition.z);
 			}
 			
 			if (wantedPoint != Vector3.zero)
@@ -596,8 +595,7 @@ public class MobAI : MonoBehaviour
 	{
 		NavMeshPath targetPath = new NavMeshPath();
 		navigationAnchor.CalculatePath(_go.transform.position, targetPath);	
-		int dist = targetPath.corners.Length;
-		if (dist > 2)
+		if (targetPath.corners.Length > 2)
 		{
 			return PathLength(targetPath);
 		}

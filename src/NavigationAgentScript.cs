@@ -31,10 +31,10 @@ public class NavigationAgentScript : MonoBehaviour
 	private void Start()
 	{
 		this.agent = base.GetComponent<NavMeshAgent>();
-		Transform transform = base.transform.SearchHierarchyForChild("Cube", true);
-		if (transform != null)
+		Transform cube = base.transform.SearchHierarchyForChild("Cube", true);
+		if (cube != null)
 		{
-			UnityEngine.Object.Destroy(transform.gameObject);
+			UnityEngine.Object.Destroy(cube.gameObject);
 		}
 	}
 
@@ -61,7 +61,7 @@ public class NavigationAgentScript : MonoBehaviour
 				this.agent.speed = 0f;
 				if (this.warpTimer > 0f)
 				{
-					if (Time.time - this.warpTimer > 0.5f)
+					if (Time.time - this.warpTimer > MAX_WARP_TIMER)
 					{
 						this.warpTimer = -1f;
 						this.agent.Warp(this.settings.hunter.transform.position);
@@ -151,15 +151,14 @@ public class NavigationAgentScript : MonoBehaviour
 
 	private bool ValidateAgentMoveDistance()
 	{
-		bool result = (this.settings.target.transform.position - base.transform.position).magnitude > this.settings.minDistanceClose || !this.settings.hunter.VisibilityTargetCheck();
-		return result;
+		return (this.settings.target.transform.position - base.transform.position).magnitude > this.settings.minDistanceClose || !this.settings.hunter.VisibilityTargetCheck();
 	}
 
 	public void OnMoveToTargetMissionUpdate()
 	{
-		if (Time.time - 1f > this.thresholdTimer)
+		if (Time.time - TimerForWarpThreshold > this.thresholdTimer)
 		{
-			if ((this.savedPosition - base.transform.position).sqrMagnitude < 1f)
+			if ((this.savedPosition - base.transform.position).sqrMagnitude < SQMoveForWarpThreshold)
 			{
 				this.agent.Warp(this.settings.hunter.transform.position);
 			}

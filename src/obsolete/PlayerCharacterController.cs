@@ -179,12 +179,12 @@ namespace obsolete {
         protected override float GetRotateSpeedKFromSwipeSpeed(Vector3 _rotVector, float deltaTime) {
             // Swipe length per second, doubled and held to 1..3. With a 0.02 s step, a 0.01 swipe
             // gives 1 and a 0.02 swipe gives 2.
-            float ancgle = _rotVector.magnitude / deltaTime * 2f;
+            float kSwipe = _rotVector.magnitude / deltaTime * 2f;
 
-            ancgle = Mathf.Clamp(ancgle, 1f, 3f);
+            kSwipe = Mathf.Clamp(kSwipe, 1f, 3f);
 
 
-            return ancgle;
+            return kSwipe;
         }
 
         public override void SetMoveVector(Vector2 direction) {

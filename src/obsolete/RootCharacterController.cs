@@ -219,8 +219,6 @@ namespace obsolete
             var _rotateAngle = Quaternion.FromToRotation(transform.forward, directionAnchor.forward).eulerAngles.y;
             _rotateAngle = _rotateAngle > (180) ? _rotateAngle - MAXDEGREES : _rotateAngle;
 
-            var AngleForward = Vector3.Angle(directionAnchor.forward, transform.forward);
-
             // Turns by at most rotateSpeed * fixedDeltaTime per tick, e.g. 180 deg/s * 0.02 s =
             // 3.6 degrees. Once the gap is smaller than that, it snaps by the exact remaining
             // angle.
@@ -533,8 +531,7 @@ namespace obsolete
         /// </summary>
         IEnumerator ChangeWeaponProcess(GameObject _weaponPrefab, Action<int, int> _method = null)
         {
-            const string resName = "audio/weapons/deploy2";
-            PlaySound(resName);
+            PlaySound("audio/weapons/deploy2");
 
             WeaponBase curWeapon = GetComponent<CharacterMain>().currentWeapon;
             if (curWeapon != null)
@@ -577,8 +574,7 @@ namespace obsolete
             }
             weapon.GetComponent<WeaponBase>().Initialize(gameObject, MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilitiesByInGameName(_weaponPrefab.GetComponent<WeaponBase>().weaponName), _method);
 
-            const string rs = "audio/weapons/deploy1";
-            PlaySound(rs);
+            PlaySound("audio/weapons/deploy1");
 
             animationController.ShowWeaponAnimation();
             yield return new WaitForSeconds(1.0f);
@@ -625,14 +621,14 @@ namespace obsolete
 
             if (wps.Length < 1) { Debug.LogError("CycleChangeWeapon no available wps"); }
 
-            var chwp = wps[0].ToLower();
+            var nextWeapon = wps[0].ToLower();
 
             for (int i = 0; i < wps.Length; i++)
             {
-                if (_weaponName == wps[i].ToLower()) { chwp = _weaponName; };
+                if (_weaponName == wps[i].ToLower()) { nextWeapon = _weaponName; };
             }
 
-            return chwp;
+            return nextWeapon;
         }
 
         public virtual void CycleChangeWeapon(Action<int, int> _method = null)
@@ -645,7 +641,7 @@ namespace obsolete
             List<Weapon.WeaponResource> weapons = MainController.instance.GetPlayer().GetComponent<CharacterMain>().characterWeaponsSet.weaponResources;
             string[] wps = weapons.Where(wp => wp.IsWeaponCanBeUsed()).Select(wp => wp.inGameWeaponName).ToArray();
 
-            string chwp = null;
+            string nextWeapon = null;
 
             if (wps.Length < 1) { Debug.LogError("CycleChangeWeapon no available wps"); }
 
@@ -656,26 +652,26 @@ namespace obsolete
             {
                 if (currentWeaponName == wps[i].ToLower())
                 {
-                    chwp = wps[i + 1].ToLower();
+                    nextWeapon = wps[i + 1].ToLower();
                 }
-                if (chwp == "throwweapon")
+                if (nextWeapon == "throwweapon")
                 {
                     try
                     {
-                        chwp = wps[i + 2].ToLower();
+                        nextWeapon = wps[i + 2].ToLower();
                     }
                     catch (Exception)
                     {
-                        chwp = null;
+                        nextWeapon = null;
                     }
                 }
             }
 
             // With no successor, for example when the current weapon is last, it wraps to the
             // first usable weapon.
-            if (chwp == null) { chwp = wps[0]; };
+            if (nextWeapon == null) { nextWeapon = wps[0]; };
 
-            TakeWeapon(chwp, _method);
+            TakeWeapon(nextWeapon, _method);
         }
 
         public virtual void Reload()
