@@ -33,10 +33,10 @@ public class BossComponent : MonoBehaviour
 
     void InstantiatePanel()
     {
-        GameObject bossInfoPanelInstance = ResourceManager.instance.GetResourceItemAsObject("gui/panels/bossinfopanel") as GameObject;
+        GameObject bossInfoPanelPrefab = ResourceManager.instance.GetResourceItemAsObject("gui/panels/bossinfopanel") as GameObject;
         Transform canvasTransform = MainProcessLogic.GetMainInGameCanvas();
 
-        panel = Instantiate(bossInfoPanelInstance, canvasTransform);
+        panel = Instantiate(bossInfoPanelPrefab, canvasTransform);
         panel.transform.SetParent(canvasTransform);
 
         bossInfoPanel = panel.GetComponent<BossInfoPanel>();

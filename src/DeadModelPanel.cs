@@ -47,7 +47,6 @@ public class DeadModelPanel : MonoBehaviour
 		progressPercent = MainInGameLogic.GetInstance ().mainvariables.progressPercent;
 		string txt = progressPercent + "% " + Localization.value ("завершено.\nНе сдавайся сейчас.", "");
 		Extensions.SearchHierarchyForChild (transform, "ProgressText", false).GetComponent<Text> ().text = txt;
-		GameData gd = MainProcessLogic.instance.postBox.gameData;
 		Time.timeScale = 0;
 		playerCharacterMain = MainController.instance.GetPlayer().GetComponent<CharacterMain>();
 		playerCharacterConroller = MainController.instance.GetPlayer().GetComponent<RootCharacterController>();

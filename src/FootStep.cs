@@ -29,7 +29,7 @@ public class FootStep : MonoBehaviour
 
 	private const int MAX_FOUND_COLLIDERS_COUNT = 4;
 
-	private Collider[] foundColliders = new Collider[4];
+	private Collider[] foundColliders = new Collider[MAX_FOUND_COLLIDERS_COUNT];
 
 	private bool leftFootIn;
 
@@ -43,7 +43,7 @@ public class FootStep : MonoBehaviour
 
 	private float lastTimer;
 
-	private int layer;
+	private int floorLayerMask;
 
 	private float timer;
 
@@ -70,7 +70,7 @@ public class FootStep : MonoBehaviour
 		if (this.isInitialized)
 		{
 			System.Array.Clear(this.foundColliders, 0, this.foundColliders.Length);
-			Physics.OverlapSphereNonAlloc(this.footBones[0].position, 0.05f, this.foundColliders, this.layer);
+			Physics.OverlapSphereNonAlloc(this.footBones[LEFT_FOOT].position, SEARCHRADIUS, this.foundColliders, this.floorLayerMask);
 			if (this.CheckFloor(this.foundColliders))
 			{
 				if (!this.leftFootIn)
@@ -84,7 +84,7 @@ public class FootStep : MonoBehaviour
 				this.leftFootIn = false;
 			}
 			System.Array.Clear(this.foundColliders, 0, this.foundColliders.Length);
-			Physics.OverlapSphereNonAlloc(this.footBones[1].position, 0.05f, this.foundColliders, this.layer);
+			Physics.OverlapSphereNonAlloc(this.footBones[RIGHT_FOOT].position, SEARCHRADIUS, this.foundColliders, this.floorLayerMask);
 			if (this.CheckFloor(this.foundColliders))
 			{
 				if (!this.rightFootIn)
@@ -108,9 +108,9 @@ public class FootStep : MonoBehaviour
 		}
 		this.footstep[0] = (ResourceManager.instance.GetResourceItemAsObject("Audio/footsteps/footstep1") as AudioClip);
 		this.footstep[1] = (ResourceManager.instance.GetResourceItemAsObject("Audio/footsteps/footstep2") as AudioClip);
-		this.footBones[0] = base.transform.parent.SearchHierarchyForChild(this.footBonesNames[0], false);
-		this.footBones[1] = base.transform.parent.SearchHierarchyForChild(this.footBonesNames[1], false);
-		this.layer = 1 << LayerMask.NameToLayer("floor");
+		this.footBones[LEFT_FOOT] = base.transform.parent.SearchHierarchyForChild(this.footBonesNames[LEFT_FOOT], false);
+		this.footBones[RIGHT_FOOT] = base.transform.parent.SearchHierarchyForChild(this.footBonesNames[RIGHT_FOOT], false);
+		this.floorLayerMask = 1 << LayerMask.NameToLayer("floor");
 		this.isInitialized = true;
 		yield break;
 	}
@@ -121,7 +121,6 @@ public class FootStep : MonoBehaviour
 		int stepIndex;
 		if (this.footstep.Length > 2)
 		{
-			int nextAttempt;
 			do
 			{
 				stepIndex = UnityEngine.Random.Range(0, this.footstep.Length);
@@ -130,10 +129,9 @@ public class FootStep : MonoBehaviour
 					this._lastStepIndex = stepIndex;
 					break;
 				}
-				nextAttempt = attempts + 1;
-				attempts = nextAttempt;
+				attempts++;
 			}
-			while (nextAttempt < 10);
+			while (attempts < 10);
 		}
 		else
 		{
@@ -148,7 +146,7 @@ public class FootStep : MonoBehaviour
 		{
 			return;
 		}
-		if (Time.time - this.lastTimer > 0.1f)
+		if (Time.time - this.lastTimer > MaxSoundsThreshold)
 		{
 			this.lastTimer = Time.time;
 			this.audiosource.PlayOneShot(this.footstep[this.GetNextFootStep()]);
@@ -157,11 +155,11 @@ public class FootStep : MonoBehaviour
 
 	private bool CheckFloor(Collider[] _foundColliders)
 	{
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < MAX_FOUND_COLLIDERS_COUNT; i++)
 		{
 			if (!(_foundColliders[i] == null))
 			{
-				if (1 << _foundColliders[i].gameObject.layer == this.layer)
+				if (1 << _foundColliders[i].gameObject.layer == this.floorLayerMask)
 				{
 					return true;
 				}

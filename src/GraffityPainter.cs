@@ -47,8 +47,7 @@ public class GraffityPainter : MonoBehaviour
 			MainController.instance.TurnOnControlls();
 			this.animator.SetLayerWeight(this.animator.GetLayerIndex("Paint"), this.currentPaintAnimatorWeight);
 			this.animator = null;
-			CharacterMotor component = base.GetComponent<CharacterMotor>();
-			component.InputWeapon(this.savedWeaponindex, true);
+			base.GetComponent<CharacterMotor>().InputWeapon(this.savedWeaponindex, true);
 			Debug.Log("Painiting is done", false, null);
 		}
 		if (this.animator != null)
@@ -58,7 +57,7 @@ public class GraffityPainter : MonoBehaviour
 		if (this.isPainting)
 		{
 			this.graffityObject.SetProgress(this.progress);
-			this.progress += Time.deltaTime / 1f;
+			this.progress += Time.deltaTime / paintSpeed;
 			if (this.progress >= 1f)
 			{
 				this.PaintStop();
@@ -83,15 +82,14 @@ public class GraffityPainter : MonoBehaviour
 		this.progress = 0f;
 		this.graffityObject = _graffityObject;
 		this.waitingForPainting = true;
-		GameObject gameObject = base.gameObject;
-		CharacterMotor component = gameObject.GetComponent<CharacterMotor>();
-		if (component.IsInCover)
+		CharacterMotor characterMotor = gameObject.GetComponent<CharacterMotor>();
+		if (characterMotor.IsInCover)
 		{
 			this.waitingForPainting = false;
 			return;
 		}
-		this.savedWeaponindex = component.GetCurentWeapon();
-		component.InputWeapon(0, true);
+		this.savedWeaponindex = characterMotor.GetCurentWeapon();
+		characterMotor.InputWeapon(0, true);
 		MainController.instance.TurnOffControlls();
 		this.animator = gameObject.GetComponent<Animator>();
 		this.animator.SetFloat("MovementInput", 0f);
@@ -114,15 +112,13 @@ public class GraffityPainter : MonoBehaviour
 			float deltaTime = Time.time - time;
 			time = Time.time;
 			Quaternion relRotation = Quaternion.FromToRotation(startDirection, endDirection);
-			float x = relRotation.eulerAngles.x;
 			float yaw = relRotation.eulerAngles.y;
 			yaw = ((yaw <= 180f) ? yaw : (yaw - 360f));
 			Vector2 controllerValue = Vector2.zero;
 			if (Mathf.Abs(yaw) > threshold.y)
 			{
 				float sign = Mathf.Sign(yaw);
-				Vector2 vector = new Vector2(sign * speed.x * deltaTime, 0f);
-				controllerValue += vector;
+				controllerValue += new Vector2(sign * speed.x * deltaTime, 0f);
 			}
 			if (Mathf.Abs(yaw) < threshold.y)
 			{
@@ -175,8 +171,7 @@ public class GraffityPainter : MonoBehaviour
 
 	private void SubscribeCharacterDeath()
 	{
-		CharacterMain component = base.GetComponent<CharacterMain>();
-		component.OnDieCharacterEvent += delegate
+		base.GetComponent<CharacterMain>().OnDieCharacterEvent += delegate
 		{
 			this.PaintCancel();
 		};

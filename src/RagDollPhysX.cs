@@ -144,12 +144,12 @@ public void TurnRegDoll(bool _state)
 		{
 			if (Time.time - updateTimer < 3f)
 			{
-				Vector3 fromCenterToCollider = transform.position + offset;
+				Vector3 center = transform.position + offset;
 				foreach (Collider col in cachedCollides)
 				{
-					if (Vector3.SqrMagnitude(col.transform.position - fromCenterToCollider) > maxRadius * maxRadius)
+					if (Vector3.SqrMagnitude(col.transform.position - center) > maxRadius * maxRadius)
 					{
-						col.transform.position = fromCenterToCollider + (col.transform.position - fromCenterToCollider).normalized * maxRadius;
+						col.transform.position = center + (col.transform.position - center).normalized * maxRadius;
 					}
 
 				}
