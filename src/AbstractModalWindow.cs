@@ -25,7 +25,6 @@ public abstract class AbstractModalWindow : MonoBehaviour
     /// </summary>
     public static AbstractModalWindow GetInstance(Type _type)
     {
-        var canvasInstance = ServiceCanvas.instance;
         var instance = FindObjectOfType(_type) as AbstractModalWindow;
         if (instance == null)
         {

@@ -49,9 +49,9 @@ public class BlackScreenFader : MonoBehaviour {
 
             // The elapsed time since the start, not the frame delta. The step grows as the fade
             // goes on. At 1 s the step is 0.03 per 0.02 s tick, times speedModifer.
-            float deltaTIme = Time.time - startTime;
+            float elapsedTime = Time.time - startTime;
 
-            alpha += deltaTIme * 0.03f * direction * speedModifer;
+            alpha += elapsedTime * 0.03f * direction * speedModifer;
             yield return new WaitForSeconds(0.02f);
 
             if (direction < 0 && alpha <= 0) {

@@ -36,13 +36,13 @@ public static class Extensions {
 	/// <returns></returns>
 	public static object RandomCollectionElement( this ICollection _collection ) {
 		// Walks the enumerator to a random index. An empty collection yields null.
-		int _randomEnum = UnityEngine.Random.Range( 0, _collection.Count );
+		int _randomIndex = UnityEngine.Random.Range( 0, _collection.Count );
 
 		int counter = 0;
 		var _enum = _collection.GetEnumerator();
 		bool goodToGo = _enum.MoveNext();
 
-		while( goodToGo && counter < _randomEnum )
+		while( goodToGo && counter < _randomIndex )
 		{
 			counter++;
 			goodToGo = _enum.MoveNext();
@@ -84,8 +84,6 @@ public static class Extensions {
 		Vector3 forward = Vector3.Cross( Vector3.up, origin );
 		Vector3 up = Vector3.Cross( origin, forward );
 
-		Vector3 perpendicular = forward;
-		Vector3 normal = up;
 		Quaternion rotation = Quaternion.AngleAxis( _rotationAngles.x, forward ) * Quaternion.AngleAxis( _rotationAngles.y, up );
 
 		return rotation * origin;

@@ -9,10 +9,9 @@ public class Gag : MonoBehaviour
 
 	private void Start()
 	{
-		base.InvokeRepeating("mf", 3f, (float)UnityEngine.Random.Range(7, 12));
+		base.InvokeRepeating("mf", 3f, UnityEngine.Random.Range(7, 12));
 		PlayerCharacterController playerController = MainController.instance.GetPlayerController();
-		MobAI component = base.GetComponent<MobAI>();
-		component.globalDefendOrFollowTarget = playerController.transform;
+		base.GetComponent<MobAI>().globalDefendOrFollowTarget = playerController.transform;
 	}
 
 	private void Update()
@@ -22,7 +21,6 @@ public class Gag : MonoBehaviour
 	private void mf()
 	{
 		this.source.PlayOneShot(this.audioClip);
-		MobAI component = base.GetComponent<MobAI>();
-		component.SetNewMoveTargetPosition(base.transform.position + new Vector3((float)UnityEngine.Random.Range(-40, 40), 0f, (float)UnityEngine.Random.Range(-40, 40)), -1f);
+		base.GetComponent<MobAI>().SetNewMoveTargetPosition(base.transform.position + new Vector3(UnityEngine.Random.Range(-40, 40), 0f, UnityEngine.Random.Range(-40, 40)), -1f);
 	}
 }

@@ -129,7 +129,6 @@ public class RealtimeTimer : MonoBehaviour
                     //Calculate the time elapsed since the last update
                     TimeDelta = TimeNow - LastTimeChecked;
                     WeaponDemoAccumulator -= TimeDelta * WeaponDemoTimerSpeed;
-                    int numToRemove = (int)WeaponDemoAccumulator;
                     // At zero or below, the demo ends and the accumulator is reset.
                     if (WeaponDemoAccumulator <= 0) {
                         resetWeaponDemoTimer();

@@ -27,10 +27,10 @@ using UnityEngine;
 
 		void CollidersCheck ()
         {
-            int test = Physics.OverlapSphereNonAlloc(transform.position, searchRadius, _colliders, ~0 , QueryTriggerInteraction.Ignore);
+            int hitCount = Physics.OverlapSphereNonAlloc(transform.position, searchRadius, _colliders, Physics.AllLayers , QueryTriggerInteraction.Ignore);
 
-            Debug.Log("size " + test);
-			for (int i = 0; i < test; i++)
+            Debug.Log("size " + hitCount);
+			for (int i = 0; i < hitCount; i++)
 			{
 				Debug.Log (_colliders [i].transform.name);
 			}

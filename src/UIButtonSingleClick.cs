@@ -17,7 +17,7 @@ public class UIButtonSingleClick : UnityEngine.UI.Button {
 
             // A coroutine cannot start on an inactive object. In that case the lock stays until
             // OnEnable clears it.
-            if (((UIBehaviour)GetComponent<Button>()).IsActive())
+            if (GetComponent<Button>().IsActive())
                 StartCoroutine(Extensions.WaitTime(this, clickDelay, () => { canClick = true; }, TimeType.GameTime
                 ));
         }

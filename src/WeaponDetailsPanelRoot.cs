@@ -11,7 +11,7 @@ public class WeaponDetailsPanelRoot : AbstractMainMenuPanelRoot
         public UnityEngine.UI.Button BuyAmmoButton;
         public GameObject ammoCountText;
         public GameObject infiniteAmmoIcon;
-        public UnityEngine.UI.Text willbeWillBeAvailableOnLevelText;
+        public UnityEngine.UI.Text willBeAvailableOnLevelText;
         public GameObject blockPanel;
         public GameObject checkMark;
         public GameObject ammoImage;
@@ -53,7 +53,7 @@ public class WeaponDetailsPanelRoot : AbstractMainMenuPanelRoot
         string splashPhrase = Localization.value("Станет доступно на уровне", string.Empty);
         string levelRequired = " " + _weaponObject.levelToUnlock.ToString();
         splashPhrase = splashPhrase.Replace("***", levelRequired);
-        container.willbeWillBeAvailableOnLevelText.text = splashPhrase;
+        container.willBeAvailableOnLevelText.text = splashPhrase;
 
     }
 }

@@ -94,12 +94,12 @@ public class fpsCounter : MonoBehaviour {
 			camerasBeginTime.Add (_cam, 0);
 		}
 
-		float amountToAdd = camerasBeginTime [_cam];
+		float beginTime = camerasBeginTime [_cam];
 
 		float result = camerasUtilizationTime [_cam];
 		// Time from pre-cull to post-render, in milliseconds. It is smoothed 8% toward each new
 		// sample and rounded to 0.1 ms.
-		result = Mathf.Lerp (result, (Time.realtimeSinceStartup - amountToAdd) * 1000, 0.08f);
+		result = Mathf.Lerp (result, (Time.realtimeSinceStartup - beginTime) * 1000, 0.08f);
 		result = Mathf.Round (result * 10) / 10;
 		camerasUtilizationTime [_cam] = result;
     }

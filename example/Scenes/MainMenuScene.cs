@@ -207,7 +207,7 @@ public static class MainMenuScene
             BuyAmmoButton = buyAmmo,
             ammoCountText = Label("AmmoLabel", d).gameObject,
             infiniteAmmoIcon = UI("InfiniteAmmoIcon", d, false),
-            willbeWillBeAvailableOnLevelText = Label("UnlockLevelLabel", d),
+            willBeAvailableOnLevelText = Label("UnlockLevelLabel", d),
             blockPanel = UI("BlockPanel", d, false),
             checkMark = UI("CheckMark", d, false),
             ammoImage = UI("AmmoImage", d),
